@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Launch.Template
+{
+    /// <summary>
+    /// Base for table rows. T is the key type TemplateDict uses for lookup.
+    /// </summary>
+    internal class ITemplate<T>
+    {
+    }
+}

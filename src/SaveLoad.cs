@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+
+public class SaveLoad
+{
+    private static bool useXML = false;
+
+    public static string GetDocumentPath()
+    {
+        string path = string.Empty;
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            return Application.persistentDataPath.Replace(".apk", "/Documents/").Replace("app", string.Empty);
+        }
+
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            path = Application.persistentDataPath.Substring(0, Application.persistentDataPath.Length - 5);
+            return path.Substring(0, path.LastIndexOf('/')) + "/Documents/";
+        }
+
+        if (Application.isEditor)
+        {
+            path = string.Empty;
+        }
+
+        return path;
+    }
+
+    public static object ReadSaveFile(string filename, Type iFileType)
+    {
+        string fullPath = GetDocumentPath() + filename;
+        if (!File.Exists(fullPath))
+        {
+            return null;
+        }
+
+        Stream stream = File.Open(fullPath, FileMode.Open, FileAccess.Read);
+        BinaryFormatter formatter = new BinaryFormatter();
+        object obj = null;
+        try
+        {
+            obj = formatter.Deserialize(stream);
+            LogSystem.Log("GH: Successed to serialize.");
+        }
+        catch (Exception e)
+        {
+            LogSystem.Log("GH:Failed to deserialize. Reason: " + e.Message);
+        }
+        finally
+        {
+            stream.Close();
+        }
+
+        return obj;
+    }
+
+    public static void WriteSaveFile(string filename, object obj, Type iFileType)
+    {
+        string fullPath = GetDocumentPath() + filename;
+        FileStream fs = new FileStream(fullPath, FileMode.Create);
+
+        BinaryFormatter formatter = new BinaryFormatter();
+        try
+        {
+            formatter.Serialize(fs, obj);
+        }
+        catch (SerializationException e)
+        {
+            LogSystem.Log(e);
+        }
+        finally
+        {
+            fs.Close();
+        }
+
+        return;
+    }
+
+    public static void DeleteFile(string filename)
+    {
+        string fullPath = GetDocumentPath() + filename;
+        if (File.Exists(fullPath))
+        {
+            File.Delete(fullPath);
+        }
+    }
+}
