@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using Assets.Scripts.Launch.Template;
 
 /// <summary>
 /// Tables are ScriptableObjects so they can be stored as assets and loaded by path. Every hook is a

@@ -18,7 +18,7 @@ public class TemplateManager
     /// <summary>
     /// Each call replaces the callback, so only the latest caller is notified.
     /// </summary>
-    public static void Init(Action callback)
+    public static void Init(Action callback = null)
     {
         completeCallback = callback;
         if (TemplateManager.loader == null)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Scripts.Launch.Template;
 /// <summary>
 /// Key/value row for text tables. BuildIni sets Key and Value by reflection on these property
 /// names, so renaming them breaks loading.

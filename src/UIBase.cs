@@ -23,7 +23,7 @@ public class UIBase : MonoBehaviour
     /// Listeners run in the order added: the action, then the bounce, then the cooldown. A null
     /// button is ignored. isClear removes only runtime listeners, not ones set in the Inspector.
     /// </summary>
-    public void BindButton(Button btn_component, UnityAction action, ButtonAniType type = ButtonAniType.shake, bool isClear = true, float coolTime = 0, int soundIndex = 118)
+    public void BindButton(Button btn_component, UnityAction action, ButtonAniType buttonSertAniType = ButtonAniType.shake, bool isClear = true, float coolTime = 0, int soundIndex = 118)
     {
         if (btn_component == null)
         {
@@ -38,7 +38,7 @@ public class UIBase : MonoBehaviour
         btn_component.onClick.AddListener(action);
         btn_component.onClick.AddListener(() =>
         {
-            ScaleButton(btn_component, type);
+            ScaleButton(btn_component, buttonSertAniType);
         });
 
         if (coolTime > 0)

@@ -3,7 +3,9 @@ namespace Assets.Scripts.Launch.Template
     /// <summary>
     /// Base for table rows. T is the key type TemplateDict uses for lookup.
     /// </summary>
-    internal class ITemplate<T>
+    public interface ITemplate<T>
     {
+        T GetKey();
+        void Init();
     }
 }

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Sits beside a LoopScrollRect; LoopScrollManager starts the list through it.
+/// </summary>
+public class GridSizeFitter : MonoBehaviour
+{
+    public void StartFit()
+    {
+        LoopScrollRect scroll = GetComponent<LoopScrollRect>();
+        if (scroll != null)
+        {
+            scroll.enabled = true;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+public class ResourceDefine
+{
+    /// <summary>
+    /// TextManager loads "Language/" + LanguageType + "LanguageString".
+    /// </summary>
+    public const string LanguageType = "English";
+}
