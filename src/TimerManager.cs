@@ -116,36 +116,29 @@ public class TimerManager : MonoBehaviour
             }
             timer.elapsed += Time.unscaledDeltaTime;
             bool due = timer.elapsed >= timer.seconds - 1e-5;
-            try
+            switch (timer.kind)
             {
-                switch (timer.kind)
-                {
-                    case TimerKind.Delay:
-                        if (due)
-                        {
-                            Destroy(timer.name);
-                            timer.callBack(timer.args);
-                        }
-                        break;
-                    case TimerKind.Repeat:
-                        if (due)
-                        {
-                            timer.elapsed -= timer.seconds;
-                            timer.callBack(timer.args);
-                        }
-                        break;
-                    case TimerKind.Count:
-                        if (due)
-                        {
-                            Destroy(timer.name);
-                        }
-                        timer.countCallBack(due ? 0 : (float)(timer.seconds - timer.elapsed), timer.args);
-                        break;
-                }
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
+                case TimerKind.Delay:
+                    if (due)
+                    {
+                        Destroy(timer.name);
+                        timer.callBack(timer.args);
+                    }
+                    break;
+                case TimerKind.Repeat:
+                    if (due)
+                    {
+                        timer.elapsed -= timer.seconds;
+                        timer.callBack(timer.args);
+                    }
+                    break;
+                case TimerKind.Count:
+                    if (due)
+                    {
+                        Destroy(timer.name);
+                    }
+                    timer.countCallBack(due ? 0 : (float)(timer.seconds - timer.elapsed), timer.args);
+                    break;
             }
         }
     }

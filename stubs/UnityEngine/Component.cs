@@ -2,129 +2,130 @@
 using System;
 using System.Collections;
 
-namespace UnityEngine;
-
-public class Component : Object
+namespace UnityEngine
 {
-    internal GameObject m_GameObject;
-
-    public GameObject gameObject => m_GameObject;
-
-    public Transform transform => m_GameObject.m_Transform;
-
-    public string tag
+    public class Component : Object
     {
-        get { return m_GameObject.tag; }
-        set { m_GameObject.tag = value; }
-    }
+        internal GameObject m_GameObject;
 
-    internal override string GetName() => m_GameObject != null ? m_GameObject.name : base.GetName();
+        public GameObject gameObject => m_GameObject;
 
-    internal override void SetName(string value)
-    {
-        if (m_GameObject != null)
+        public Transform transform => m_GameObject.m_Transform;
+
+        public string tag
         {
-            m_GameObject.name = value;
+            get { return m_GameObject.tag; }
+            set { m_GameObject.tag = value; }
         }
-        else
+
+        internal override string GetName() => m_GameObject != null ? m_GameObject.name : base.GetName();
+
+        internal override void SetName(string value)
         {
-            base.SetName(value);
-        }
-    }
-
-    public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
-
-    public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-
-    public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-}
-
-public class Behaviour : Component
-{
-    [SerializeField]
-    bool m_Enabled = true;
-
-    public bool enabled
-    {
-        get { return m_Enabled; }
-        set
-        {
-            if (m_Enabled != value)
+            if (m_GameObject != null)
             {
-                m_Enabled = value;
-                (this as MonoBehaviour)?.RefreshLive();
+                m_GameObject.name = value;
+            }
+            else
+            {
+                base.SetName(value);
             }
         }
+
+        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
+
+        public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+
+        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
     }
 
-    public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
-}
-
-public class MonoBehaviour : Behaviour
-{
-    internal bool m_Live;
-    internal bool m_Awoken;
-    internal bool m_Started;
-
-    // Runs the routine to its first yield now; `yield return null` resumes it next frame.
-    public Coroutine StartCoroutine(IEnumerator routine)
+    public class Behaviour : Component
     {
-        if (!gameObject.activeInHierarchy)
+        [SerializeField]
+        bool m_Enabled = true;
+
+        public bool enabled
         {
-            Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
-            return null;
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled != value)
+                {
+                    m_Enabled = value;
+                    (this as MonoBehaviour)?.RefreshLive();
+                }
+            }
         }
-        return Engine.StartCoroutine(this, routine);
+
+        public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
     }
 
-    public void StopAllCoroutines() => Engine.StopCoroutines(this);
-
-    // Awake the first time the behaviour is active and enabled in the scene, then OnEnable/OnDisable as that changes.
-    internal void RefreshLive()
+    public class MonoBehaviour : Behaviour
     {
-        bool live = !m_Destroyed && !m_GameObject.m_IsAsset && isActiveAndEnabled;
-        if (live == m_Live)
+        internal bool m_Live;
+        internal bool m_Awoken;
+        internal bool m_Started;
+
+        // Runs the routine to its first yield now; `yield return null` resumes it next frame.
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return;
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+                return null;
+            }
+            return Engine.StartCoroutine(this, routine);
         }
-        m_Live = live;
-        if (!live)
+
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
+
+        // Awake the first time the behaviour is active and enabled in the scene, then OnEnable/OnDisable as that changes.
+        internal void RefreshLive()
         {
-            Engine.Send(this, "OnDisable");
-            return;
-        }
-        if (!m_Awoken)
-        {
-            m_Awoken = true;
-            Engine.Send(this, "Awake");
-            if (!m_Live)
+            bool live = !m_Destroyed && !m_GameObject.m_IsAsset && isActiveAndEnabled;
+            if (live == m_Live)
             {
                 return;
             }
+            m_Live = live;
+            if (!live)
+            {
+                Engine.Send(this, "OnDisable");
+                return;
+            }
+            if (!m_Awoken)
+            {
+                m_Awoken = true;
+                Engine.Send(this, "Awake");
+                if (!m_Live)
+                {
+                    return;
+                }
+            }
+            Engine.Send(this, "OnEnable");
         }
-        Engine.Send(this, "OnEnable");
     }
-}
 
-public sealed class Coroutine
-{
-    internal readonly MonoBehaviour m_Owner;
-    internal readonly IEnumerator m_Routine;
-    internal bool m_Done;
-
-    internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+    public sealed class Coroutine
     {
-        m_Owner = owner;
-        m_Routine = routine;
+        internal readonly MonoBehaviour m_Owner;
+        internal readonly IEnumerator m_Routine;
+        internal bool m_Done;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            m_Owner = owner;
+            m_Routine = routine;
+        }
     }
-}
 
-// No rendering: a canvas only holds its sorting order.
-public sealed class Canvas : Behaviour
-{
-    [field: SerializeField]
-    public bool overrideSorting { get; set; }
+    // No rendering: a canvas only holds its sorting order.
+    public sealed class Canvas : Behaviour
+    {
+        [field: SerializeField]
+        public bool overrideSorting { get; set; }
 
-    [field: SerializeField]
-    public int sortingOrder { get; set; }
+        [field: SerializeField]
+        public int sortingOrder { get; set; }
+    }
 }

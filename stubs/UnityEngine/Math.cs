@@ -3,215 +3,216 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
-namespace UnityEngine;
-
-public struct Vector2
+namespace UnityEngine
 {
-    public float x;
-    public float y;
-
-    public Vector2(float x, float y)
+    public struct Vector2
     {
-        this.x = x;
-        this.y = y;
-    }
+        public float x;
+        public float y;
 
-    public static Vector2 zero => new Vector2(0, 0);
-    public static Vector2 one => new Vector2(1, 1);
-    public static Vector2 up => new Vector2(0, 1);
-
-    public float magnitude => (float)Math.Sqrt(x * x + y * y);
-    public float sqrMagnitude => x * x + y * y;
-
-    public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-    public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-    public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-    public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
-    public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-    public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-    public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-
-    public override bool Equals(object other) => other is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
-    public override int GetHashCode() => HashCode.Combine(x, y);
-    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
-}
-
-public struct Vector3
-{
-    public float x;
-    public float y;
-    public float z;
-
-    public Vector3(float x, float y, float z)
-    {
-        this.x = x;
-        this.y = y;
-        this.z = z;
-    }
-
-    public Vector3(float x, float y) : this(x, y, 0)
-    {
-    }
-
-    public static Vector3 zero => new Vector3(0, 0, 0);
-    public static Vector3 one => new Vector3(1, 1, 1);
-    public static Vector3 up => new Vector3(0, 1, 0);
-    public static Vector3 forward => new Vector3(0, 0, 1);
-
-    public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-    public float sqrMagnitude => x * x + y * y + z * z;
-    public Vector3 normalized => Normalize(this);
-
-    public static Vector3 Normalize(Vector3 value)
-    {
-        float m = value.magnitude;
-        return m > 1E-05f ? value / m : zero;
-    }
-
-    public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-
-    public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-    public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
-    public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-    public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
-    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-
-    public override bool Equals(object other) => other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
-    public override int GetHashCode() => HashCode.Combine(x, y, z);
-    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
-}
-
-public struct Color
-{
-    public float r;
-    public float g;
-    public float b;
-    public float a;
-
-    public Color(float r, float g, float b, float a)
-    {
-        this.r = r;
-        this.g = g;
-        this.b = b;
-        this.a = a;
-    }
-
-    public Color(float r, float g, float b) : this(r, g, b, 1)
-    {
-    }
-
-    public static Color white => new Color(1, 1, 1, 1);
-}
-
-public struct Rect
-{
-    public Rect(float x, float y, float width, float height)
-    {
-        this.x = x;
-        this.y = y;
-        this.width = width;
-        this.height = height;
-    }
-
-    public float x { get; set; }
-    public float y { get; set; }
-    public float width { get; set; }
-    public float height { get; set; }
-}
-
-public static class Mathf
-{
-    public static float Abs(float f) => Math.Abs(f);
-    public static int Abs(int value) => Math.Abs(value);
-    public static float Max(float a, float b) => a > b ? a : b;
-    public static int Max(int a, int b) => a > b ? a : b;
-    public static float Min(float a, float b) => a < b ? a : b;
-    public static int Min(int a, int b) => a < b ? a : b;
-    public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-    public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
-    public static float Clamp01(float value) => Clamp(value, 0, 1);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float Round(float f) => (float)Math.Round(f);
-    public static int RoundToInt(float f) => (int)Math.Round(f);
-    public static float Sign(float f) => f >= 0 ? 1 : -1;
-}
-
-public static class Random
-{
-    static System.Random s_Random = new System.Random();
-
-    public static float value => (float)s_Random.NextDouble();
-
-    public static void InitState(int seed) => s_Random = new System.Random(seed);
-
-    public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)s_Random.NextDouble() * (maxInclusive - minInclusive);
-
-    // The maximum is exclusive.
-    public static int Range(int minInclusive, int maxExclusive)
-    {
-        if (minInclusive == maxExclusive)
+        public Vector2(float x, float y)
         {
-            return minInclusive;
+            this.x = x;
+            this.y = y;
         }
-        return minInclusive < maxExclusive ? s_Random.Next(minInclusive, maxExclusive) : s_Random.Next(maxExclusive + 1, minInclusive + 1);
-    }
-}
 
-// Keys with tangents, evaluated as Unity does (cubic Hermite between keys, clamped outside them).
-[Serializable]
-public class AnimationCurve
-{
-    readonly List<float[]> m_Keys = new List<float[]>();
+        public static Vector2 zero => new Vector2(0, 0);
+        public static Vector2 one => new Vector2(1, 1);
+        public static Vector2 up => new Vector2(0, 1);
 
-    public AnimationCurve()
-    {
-    }
+        public float magnitude => (float)Math.Sqrt(x * x + y * y);
+        public float sqrMagnitude => x * x + y * y;
 
-    AnimationCurve(params float[][] keys)
-    {
-        m_Keys.AddRange(keys);
-    }
+        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
+        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
+        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
+        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
+        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
+        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
+        public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
+        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
+        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 
-    public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-    {
-        float s = timeEnd == timeStart ? 0 : (valueEnd - valueStart) / (timeEnd - timeStart);
-        return new AnimationCurve(new[] { timeStart, valueStart, s, s }, new[] { timeEnd, valueEnd, s, s });
-    }
-
-    public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-    {
-        return new AnimationCurve(new[] { timeStart, valueStart, 0f, 0f }, new[] { timeEnd, valueEnd, 0f, 0f });
+        public override bool Equals(object other) => other is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
+        public override int GetHashCode() => HashCode.Combine(x, y);
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
     }
 
-    public float Evaluate(float time)
+    public struct Vector3
     {
-        if (m_Keys.Count == 0)
+        public float x;
+        public float y;
+        public float z;
+
+        public Vector3(float x, float y, float z)
         {
-            return 0;
+            this.x = x;
+            this.y = y;
+            this.z = z;
         }
-        if (time <= m_Keys[0][0])
+
+        public Vector3(float x, float y) : this(x, y, 0)
         {
-            return m_Keys[0][1];
         }
-        for (int i = 1; i < m_Keys.Count; i++)
+
+        public static Vector3 zero => new Vector3(0, 0, 0);
+        public static Vector3 one => new Vector3(1, 1, 1);
+        public static Vector3 up => new Vector3(0, 1, 0);
+        public static Vector3 forward => new Vector3(0, 0, 1);
+
+        public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+        public float sqrMagnitude => x * x + y * y + z * z;
+        public Vector3 normalized => Normalize(this);
+
+        public static Vector3 Normalize(Vector3 value)
         {
-            float[] k0 = m_Keys[i - 1];
-            float[] k1 = m_Keys[i];
-            if (time < k1[0])
+            float m = value.magnitude;
+            return m > 1E-05f ? value / m : zero;
+        }
+
+        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+
+        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
+        public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+        public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
+        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
+        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
+        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+
+        public override bool Equals(object other) => other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
+        public override int GetHashCode() => HashCode.Combine(x, y, z);
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
+    }
+
+    public struct Color
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public Color(float r, float g, float b) : this(r, g, b, 1)
+        {
+        }
+
+        public static Color white => new Color(1, 1, 1, 1);
+    }
+
+    public struct Rect
+    {
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public float x { get; set; }
+        public float y { get; set; }
+        public float width { get; set; }
+        public float height { get; set; }
+    }
+
+    public static class Mathf
+    {
+        public static float Abs(float f) => Math.Abs(f);
+        public static int Abs(int value) => Math.Abs(value);
+        public static float Max(float a, float b) => a > b ? a : b;
+        public static int Max(int a, int b) => a > b ? a : b;
+        public static float Min(float a, float b) => a < b ? a : b;
+        public static int Min(int a, int b) => a < b ? a : b;
+        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+        public static float Clamp01(float value) => Clamp(value, 0, 1);
+        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        public static float Round(float f) => (float)Math.Round(f);
+        public static int RoundToInt(float f) => (int)Math.Round(f);
+        public static float Sign(float f) => f >= 0 ? 1 : -1;
+    }
+
+    public static class Random
+    {
+        static System.Random s_Random = new System.Random();
+
+        public static float value => (float)s_Random.NextDouble();
+
+        public static void InitState(int seed) => s_Random = new System.Random(seed);
+
+        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)s_Random.NextDouble() * (maxInclusive - minInclusive);
+
+        // The maximum is exclusive.
+        public static int Range(int minInclusive, int maxExclusive)
+        {
+            if (minInclusive == maxExclusive)
             {
-                float dt = k1[0] - k0[0];
-                float s = (time - k0[0]) / dt;
-                float s2 = s * s;
-                float s3 = s2 * s;
-                return (2 * s3 - 3 * s2 + 1) * k0[1] + (s3 - 2 * s2 + s) * dt * k0[3] + (-2 * s3 + 3 * s2) * k1[1] + (s3 - s2) * dt * k1[2];
+                return minInclusive;
             }
+            return minInclusive < maxExclusive ? s_Random.Next(minInclusive, maxExclusive) : s_Random.Next(maxExclusive + 1, minInclusive + 1);
         }
-        return m_Keys[m_Keys.Count - 1][1];
+    }
+
+    // Keys with tangents, evaluated as Unity does (cubic Hermite between keys, clamped outside them).
+    [Serializable]
+    public class AnimationCurve
+    {
+        readonly List<float[]> m_Keys = new List<float[]>();
+
+        public AnimationCurve()
+        {
+        }
+
+        AnimationCurve(params float[][] keys)
+        {
+            m_Keys.AddRange(keys);
+        }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            float s = timeEnd == timeStart ? 0 : (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(new[] { timeStart, valueStart, s, s }, new[] { timeEnd, valueEnd, s, s });
+        }
+
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve(new[] { timeStart, valueStart, 0f, 0f }, new[] { timeEnd, valueEnd, 0f, 0f });
+        }
+
+        public float Evaluate(float time)
+        {
+            if (m_Keys.Count == 0)
+            {
+                return 0;
+            }
+            if (time <= m_Keys[0][0])
+            {
+                return m_Keys[0][1];
+            }
+            for (int i = 1; i < m_Keys.Count; i++)
+            {
+                float[] k0 = m_Keys[i - 1];
+                float[] k1 = m_Keys[i];
+                if (time < k1[0])
+                {
+                    float dt = k1[0] - k0[0];
+                    float s = (time - k0[0]) / dt;
+                    float s2 = s * s;
+                    float s3 = s2 * s;
+                    return (2 * s3 - 3 * s2 + 1) * k0[1] + (s3 - 2 * s2 + s) * dt * k0[3] + (-2 * s3 + 3 * s2) * k1[1] + (s3 - s2) * dt * k1[2];
+                }
+            }
+            return m_Keys[m_Keys.Count - 1][1];
+        }
     }
 }

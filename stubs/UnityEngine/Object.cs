@@ -3,198 +3,199 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 
-namespace UnityEngine;
-
-public class Object
+namespace UnityEngine
 {
-    static int s_NextId;
-    static readonly Dictionary<Type, FieldInfo[]> s_SerializedFields = new Dictionary<Type, FieldInfo[]>();
-
-    readonly int m_InstanceID = ++s_NextId;
-    string m_Name = string.Empty;
-    internal bool m_Destroyed;
-
-    // The only public instance member, so that XmlSerializer can read ScriptableObject subclasses.
-    public string name
+    public class Object
     {
-        get { return GetName(); }
-        set { SetName(value); }
-    }
+        static int s_NextId;
+        static readonly Dictionary<Type, FieldInfo[]> s_SerializedFields = new Dictionary<Type, FieldInfo[]>();
 
-    internal virtual string GetName() => m_Name;
+        readonly int m_InstanceID = ++s_NextId;
+        string m_Name = string.Empty;
+        internal bool m_Destroyed;
 
-    internal virtual void SetName(string value) => m_Name = value;
-
-    public int GetInstanceID() => m_InstanceID;
-
-    public override string ToString() => name + " (" + GetType().FullName + ")";
-
-    public override int GetHashCode() => m_InstanceID;
-
-    public override bool Equals(object other) => other is Object o ? this == o : other == null && this == null;
-
-    // A destroyed object compares equal to null, as in Unity.
-    public static bool operator ==(Object x, Object y)
-    {
-        bool xNull = (object)x == null || x.m_Destroyed;
-        bool yNull = (object)y == null || y.m_Destroyed;
-        if (xNull || yNull)
+        // The only public instance member, so that XmlSerializer can read ScriptableObject subclasses.
+        public string name
         {
-            return xNull && yNull;
+            get { return GetName(); }
+            set { SetName(value); }
         }
-        return ReferenceEquals(x, y);
-    }
 
-    public static bool operator !=(Object x, Object y) => !(x == y);
+        internal virtual string GetName() => m_Name;
 
-    public static implicit operator bool(Object o) => o != null;
+        internal virtual void SetName(string value) => m_Name = value;
 
-    // Takes effect at the end of the frame.
-    public static void Destroy(Object obj)
-    {
-        if ((object)obj == null || obj.m_Destroyed)
-        {
-            return;
-        }
-        GameObject owner = obj as GameObject ?? (obj as Component)?.gameObject;
-        if (owner != null && owner.m_IsAsset)
-        {
-            Debug.LogError("Destroying assets is not permitted to avoid data loss: " + obj.name);
-            return;
-        }
-        Engine.QueueDestroy(obj);
-    }
+        public int GetInstanceID() => m_InstanceID;
 
-    public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
+        public override string ToString() => name + " (" + GetType().FullName + ")";
 
-    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, true);
+        public override int GetHashCode() => m_InstanceID;
 
-    static Object Clone(Object original, Transform parent, bool hasParent)
-    {
-        if (original == null)
-        {
-            throw new ArgumentException("The Object you want to instantiate is null.");
-        }
-        if (original is Component c)
-        {
-            GameObject copy = CloneTree(c.gameObject, parent, hasParent);
-            return copy.m_Components[c.gameObject.m_Components.IndexOf(c)];
-        }
-        return CloneTree((GameObject)original, parent, hasParent);
-    }
+        public override bool Equals(object other) => other is Object o ? this == o : other == null && this == null;
 
-    // A fresh object tree: components made with their constructors, then their serialized fields copied
-    // (references into the copied tree re-pointed at the copies); then it wakes in the scene.
-    static GameObject CloneTree(GameObject original, Transform parent, bool hasParent)
-    {
-        Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-        List<Component> copied = new List<Component>();
-        GameObject root = CopyObjects(original, map, copied);
-        foreach (Component c in copied)
+        // A destroyed object compares equal to null, as in Unity.
+        public static bool operator ==(Object x, Object y)
         {
-            CopyFields(c, map[c], map);
-        }
-        root.name = original.name + "(Clone)";
-        if (hasParent && parent != null)
-        {
-            root.m_Transform.Link(parent);
-        }
-        else if (!hasParent)
-        {
-            root.m_Transform.m_LocalPosition = original.transform.position;
-            root.m_Transform.m_LocalEuler = original.transform.eulerAngles;
-        }
-        root.Refresh();
-        return root;
-    }
-
-    static GameObject CopyObjects(GameObject original, Dictionary<Object, Object> map, List<Component> copied)
-    {
-        GameObject go = new GameObject(original.name, false, original.transform is RectTransform);
-        go.m_Active = original.m_Active;
-        go.tag = original.tag;
-        map[original] = go;
-        foreach (Component c in original.m_Components)
-        {
-            map[c] = c is Transform ? go.m_Transform : go.AddInternal(c.GetType());
-            copied.Add(c);
-        }
-        foreach (Transform child in original.m_Transform.m_Children)
-        {
-            GameObject childCopy = CopyObjects(child.gameObject, map, copied);
-            childCopy.m_Transform.Link(go.m_Transform);
-        }
-        return go;
-    }
-
-    static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
-    {
-        foreach (FieldInfo field in SerializedFields(from.GetType()))
-        {
-            object value = field.GetValue(from);
-            if (value is Object o && map.TryGetValue(o, out Object copy))
+            bool xNull = (object)x == null || x.m_Destroyed;
+            bool yNull = (object)y == null || y.m_Destroyed;
+            if (xNull || yNull)
             {
-                value = copy;
+                return xNull && yNull;
             }
-            field.SetValue(to, value);
+            return ReferenceEquals(x, y);
         }
-    }
 
-    // Fields Unity would serialize that hold values, strings or Object references.
-    static FieldInfo[] SerializedFields(Type type)
-    {
-        if (s_SerializedFields.TryGetValue(type, out FieldInfo[] fields))
+        public static bool operator !=(Object x, Object y) => !(x == y);
+
+        public static implicit operator bool(Object o) => o != null;
+
+        // Takes effect at the end of the frame.
+        public static void Destroy(Object obj)
         {
-            return fields;
-        }
-        List<FieldInfo> list = new List<FieldInfo>();
-        for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            if ((object)obj == null || obj.m_Destroyed)
             {
-                bool serialized = f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute), false) : f.IsDefined(typeof(SerializeField), false);
-                Type ft = f.FieldType;
-                if (serialized && !f.IsInitOnly && (ft.IsValueType || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft)))
+                return;
+            }
+            GameObject owner = obj as GameObject ?? (obj as Component)?.gameObject;
+            if (owner != null && owner.m_IsAsset)
+            {
+                Debug.LogError("Destroying assets is not permitted to avoid data loss: " + obj.name);
+                return;
+            }
+            Engine.QueueDestroy(obj);
+        }
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, true);
+
+        static Object Clone(Object original, Transform parent, bool hasParent)
+        {
+            if (original == null)
+            {
+                throw new ArgumentException("The Object you want to instantiate is null.");
+            }
+            if (original is Component c)
+            {
+                GameObject copy = CloneTree(c.gameObject, parent, hasParent);
+                return copy.m_Components[c.gameObject.m_Components.IndexOf(c)];
+            }
+            return CloneTree((GameObject)original, parent, hasParent);
+        }
+
+        // A fresh object tree: components made with their constructors, then their serialized fields copied
+        // (references into the copied tree re-pointed at the copies); then it wakes in the scene.
+        static GameObject CloneTree(GameObject original, Transform parent, bool hasParent)
+        {
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+            List<Component> copied = new List<Component>();
+            GameObject root = CopyObjects(original, map, copied);
+            foreach (Component c in copied)
+            {
+                CopyFields(c, map[c], map);
+            }
+            root.name = original.name + "(Clone)";
+            if (hasParent && parent != null)
+            {
+                root.m_Transform.Link(parent);
+            }
+            else if (!hasParent)
+            {
+                root.m_Transform.m_LocalPosition = original.transform.position;
+                root.m_Transform.m_LocalEuler = original.transform.eulerAngles;
+            }
+            root.Refresh();
+            return root;
+        }
+
+        static GameObject CopyObjects(GameObject original, Dictionary<Object, Object> map, List<Component> copied)
+        {
+            GameObject go = new GameObject(original.name, false, original.transform is RectTransform);
+            go.m_Active = original.m_Active;
+            go.tag = original.tag;
+            map[original] = go;
+            foreach (Component c in original.m_Components)
+            {
+                map[c] = c is Transform ? go.m_Transform : go.AddInternal(c.GetType());
+                copied.Add(c);
+            }
+            foreach (Transform child in original.m_Transform.m_Children)
+            {
+                GameObject childCopy = CopyObjects(child.gameObject, map, copied);
+                childCopy.m_Transform.Link(go.m_Transform);
+            }
+            return go;
+        }
+
+        static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
+        {
+            foreach (FieldInfo field in SerializedFields(from.GetType()))
+            {
+                object value = field.GetValue(from);
+                if (value is Object o && map.TryGetValue(o, out Object copy))
                 {
-                    list.Add(f);
+                    value = copy;
+                }
+                field.SetValue(to, value);
+            }
+        }
+
+        // Fields Unity would serialize that hold values, strings or Object references.
+        static FieldInfo[] SerializedFields(Type type)
+        {
+            if (s_SerializedFields.TryGetValue(type, out FieldInfo[] fields))
+            {
+                return fields;
+            }
+            List<FieldInfo> list = new List<FieldInfo>();
+            for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    bool serialized = f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute), false) : f.IsDefined(typeof(SerializeField), false);
+                    Type ft = f.FieldType;
+                    if (serialized && !f.IsInitOnly && (ft.IsValueType || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft)))
+                    {
+                        list.Add(f);
+                    }
                 }
             }
+            fields = list.ToArray();
+            s_SerializedFields[type] = fields;
+            return fields;
         }
-        fields = list.ToArray();
-        s_SerializedFields[type] = fields;
-        return fields;
     }
-}
 
-public class ScriptableObject : Object
-{
-    public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-    public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
-}
-
-[AttributeUsage(AttributeTargets.Field)]
-public sealed class SerializeField : Attribute
-{
-}
-
-[AttributeUsage(AttributeTargets.Field)]
-public sealed class TextAreaAttribute : Attribute
-{
-    public readonly int minLines;
-    public readonly int maxLines;
-
-    public TextAreaAttribute(int minLines, int maxLines)
+    public class ScriptableObject : Object
     {
-        this.minLines = minLines;
-        this.maxLines = maxLines;
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+
+        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
     }
-}
 
-[AttributeUsage(AttributeTargets.Class)]
-public sealed class AddComponentMenu : Attribute
-{
-    public AddComponentMenu(string menuName)
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
     {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class TextAreaAttribute : Attribute
+    {
+        public readonly int minLines;
+        public readonly int maxLines;
+
+        public TextAreaAttribute(int minLines, int maxLines)
+        {
+            this.minLines = minLines;
+            this.maxLines = maxLines;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class AddComponentMenu : Attribute
+    {
+        public AddComponentMenu(string menuName)
+        {
+        }
     }
 }

@@ -3,94 +3,95 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-namespace UnityEngine;
-
-public static class Time
+namespace UnityEngine
 {
-    internal const float Step = 1f / 60f;
-    static float s_TimeScale = 1;
-    internal static double s_Time;
-    internal static double s_UnscaledTime;
-
-    public static float timeScale
+    public static class Time
     {
-        get { return s_TimeScale; }
-        set { s_TimeScale = Math.Max(0, value); }
+        internal const float Step = 1f / 60f;
+        static float s_TimeScale = 1;
+        internal static double s_Time;
+        internal static double s_UnscaledTime;
+
+        public static float timeScale
+        {
+            get { return s_TimeScale; }
+            set { s_TimeScale = Math.Max(0, value); }
+        }
+
+        public static float deltaTime => Step * s_TimeScale;
+        public static float unscaledDeltaTime => Step;
+        public static float time => (float)s_Time;
+        public static float unscaledTime => (float)s_UnscaledTime;
+        public static int frameCount { get; private set; }
+
+        internal static void Advance()
+        {
+            frameCount++;
+            s_Time += deltaTime;
+            s_UnscaledTime += Step;
+        }
+
+        internal static void Reset()
+        {
+            frameCount = 0;
+            s_Time = s_UnscaledTime = 0;
+            s_TimeScale = 1;
+        }
     }
 
-    public static float deltaTime => Step * s_TimeScale;
-    public static float unscaledDeltaTime => Step;
-    public static float time => (float)s_Time;
-    public static float unscaledTime => (float)s_UnscaledTime;
-    public static int frameCount { get; private set; }
-
-    internal static void Advance()
+    public static class Input
     {
-        frameCount++;
-        s_Time += deltaTime;
-        s_UnscaledTime += Step;
+        internal static Vector3 s_MousePosition;
+        internal static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> s_Pending = new HashSet<KeyCode>();
+
+        public static Vector3 mousePosition => s_MousePosition;
+
+        // True only in the frame after the press was given (Engine.PressKey).
+        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
     }
 
-    internal static void Reset()
+    public enum KeyCode
     {
-        frameCount = 0;
-        s_Time = s_UnscaledTime = 0;
-        s_TimeScale = 1;
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Home = 278, End, Menu = 319, Mouse0 = 323, Mouse1,
     }
-}
 
-public static class Input
-{
-    internal static Vector3 s_MousePosition;
-    internal static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-    internal static readonly HashSet<KeyCode> s_Pending = new HashSet<KeyCode>();
+    public static class Screen
+    {
+        public static int width => 1080;
+        public static int height => 1920;
+    }
 
-    public static Vector3 mousePosition => s_MousePosition;
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16,
+    }
 
-    // True only in the frame after the press was given (Engine.PressKey).
-    public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-}
+    public static class Application
+    {
+        public static int targetFrameRate { get; set; } = -1;
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static bool isEditor => false;
+        public static string persistentDataPath => Directory.GetCurrentDirectory();
 
-public enum KeyCode
-{
-    None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-    Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-    A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-    Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Home = 278, End, Menu = 319, Mouse0 = 323, Mouse1,
-}
+        // Sends OnApplicationQuit, then the run has ended (Engine.HasQuit).
+        public static void Quit() => Engine.Quit();
+    }
 
-public static class Screen
-{
-    public static int width => 1080;
-    public static int height => 1920;
-}
+    // To the console and Engine.Log; errors and exceptions also to Engine.Errors.
+    public static class Debug
+    {
+        public static void Log(object message) => Engine.Write(0, Text(message));
+        public static void LogFormat(string format, params object[] args) => Engine.Write(0, string.Format(format, args));
+        public static void LogWarning(object message) => Engine.Write(1, Text(message));
+        public static void LogWarningFormat(string format, params object[] args) => Engine.Write(1, string.Format(format, args));
+        public static void LogError(object message) => Engine.Write(2, Text(message));
+        public static void LogErrorFormat(string format, params object[] args) => Engine.Write(2, string.Format(format, args));
+        public static void LogException(Exception exception) => Engine.Write(2, exception.ToString());
 
-public enum RuntimePlatform
-{
-    OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16,
-}
-
-public static class Application
-{
-    public static int targetFrameRate { get; set; } = -1;
-    public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-    public static bool isEditor => false;
-    public static string persistentDataPath => Directory.GetCurrentDirectory();
-
-    // Sends OnApplicationQuit, then the run has ended (Engine.HasQuit).
-    public static void Quit() => Engine.Quit();
-}
-
-// To the console and Engine.Log; errors and exceptions also to Engine.Errors.
-public static class Debug
-{
-    public static void Log(object message) => Engine.Write(0, Text(message));
-    public static void LogFormat(string format, params object[] args) => Engine.Write(0, string.Format(format, args));
-    public static void LogWarning(object message) => Engine.Write(1, Text(message));
-    public static void LogWarningFormat(string format, params object[] args) => Engine.Write(1, string.Format(format, args));
-    public static void LogError(object message) => Engine.Write(2, Text(message));
-    public static void LogErrorFormat(string format, params object[] args) => Engine.Write(2, string.Format(format, args));
-    public static void LogException(Exception exception) => Engine.Write(2, exception.ToString());
-
-    static string Text(object message) => message == null ? "Null" : message.ToString();
+        static string Text(object message) => message == null ? "Null" : message.ToString();
+    }
 }

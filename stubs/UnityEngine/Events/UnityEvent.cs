@@ -2,49 +2,50 @@
 using System;
 using System.Collections.Generic;
 
-namespace UnityEngine.Events;
-
-public delegate void UnityAction();
-
-public delegate void UnityAction<T0>(T0 arg0);
-
-[Serializable]
-public class UnityEvent
+namespace UnityEngine.Events
 {
-    readonly List<UnityAction> m_Calls = new List<UnityAction>();
+    public delegate void UnityAction();
 
-    public void AddListener(UnityAction call) => m_Calls.Add(call);
+    public delegate void UnityAction<T0>(T0 arg0);
 
-    public void RemoveListener(UnityAction call) => m_Calls.RemoveAll(c => c == call);
-
-    public void RemoveAllListeners() => m_Calls.Clear();
-
-    // Over a copy, so listeners may add or remove listeners.
-    public void Invoke()
+    [Serializable]
+    public class UnityEvent
     {
-        foreach (UnityAction call in m_Calls.ToArray())
+        readonly List<UnityAction> m_Calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => m_Calls.Add(call);
+
+        public void RemoveListener(UnityAction call) => m_Calls.RemoveAll(c => c == call);
+
+        public void RemoveAllListeners() => m_Calls.Clear();
+
+        // Over a copy, so listeners may add or remove listeners.
+        public void Invoke()
         {
-            call();
+            foreach (UnityAction call in m_Calls.ToArray())
+            {
+                call();
+            }
         }
     }
-}
 
-[Serializable]
-public class UnityEvent<T0>
-{
-    readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
-
-    public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
-
-    public void RemoveListener(UnityAction<T0> call) => m_Calls.RemoveAll(c => c == call);
-
-    public void RemoveAllListeners() => m_Calls.Clear();
-
-    public void Invoke(T0 arg0)
+    [Serializable]
+    public class UnityEvent<T0>
     {
-        foreach (UnityAction<T0> call in m_Calls.ToArray())
+        readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
+
+        public void RemoveListener(UnityAction<T0> call) => m_Calls.RemoveAll(c => c == call);
+
+        public void RemoveAllListeners() => m_Calls.Clear();
+
+        public void Invoke(T0 arg0)
         {
-            call(arg0);
+            foreach (UnityAction<T0> call in m_Calls.ToArray())
+            {
+                call(arg0);
+            }
         }
     }
 }

@@ -3,137 +3,138 @@ using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
-namespace UnityEngine.UI;
-
-public class Selectable : UIBehaviour
+namespace UnityEngine.UI
 {
-    [SerializeField]
-    bool m_Interactable = true;
-
-    public bool interactable
+    public class Selectable : UIBehaviour
     {
-        get { return m_Interactable; }
-        set { m_Interactable = value; }
-    }
+        [SerializeField]
+        bool m_Interactable = true;
 
-    public virtual bool IsInteractable() => m_Interactable;
-}
-
-public class Button : Selectable, IPointerClickHandler
-{
-    [Serializable]
-    public class ButtonClickedEvent : UnityEvent
-    {
-    }
-
-    ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-    public ButtonClickedEvent onClick
-    {
-        get { return m_OnClick; }
-        set { m_OnClick = value; }
-    }
-
-    // Only an active, interactable button clicks.
-    public virtual void OnPointerClick(PointerEventData eventData)
-    {
-        if (IsActive() && IsInteractable())
+        public bool interactable
         {
-            m_OnClick.Invoke();
+            get { return m_Interactable; }
+            set { m_Interactable = value; }
         }
-    }
-}
 
-public class Slider : Selectable
-{
-    [Serializable]
-    public class SliderEvent : UnityEvent<float>
-    {
+        public virtual bool IsInteractable() => m_Interactable;
     }
 
-    [SerializeField]
-    float m_MinValue;
-    [SerializeField]
-    float m_MaxValue = 1;
-    [SerializeField]
-    float m_Value;
-    SliderEvent m_OnValueChanged = new SliderEvent();
-
-    public SliderEvent onValueChanged
+    public class Button : Selectable, IPointerClickHandler
     {
-        get { return m_OnValueChanged; }
-        set { m_OnValueChanged = value; }
-    }
-
-    public float minValue
-    {
-        get { return m_MinValue; }
-        set
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
         {
-            m_MinValue = value;
-            Set(m_Value);
         }
-    }
 
-    public float maxValue
-    {
-        get { return m_MaxValue; }
-        set
+        ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick
         {
-            m_MaxValue = value;
-            Set(m_Value);
+            get { return m_OnClick; }
+            set { m_OnClick = value; }
         }
-    }
 
-    // Clamped to [minValue, maxValue]; a change raises onValueChanged.
-    public virtual float value
-    {
-        get { return m_Value; }
-        set { Set(value); }
-    }
-
-    void Set(float input)
-    {
-        float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-        if (m_Value != newValue)
+        // Only an active, interactable button clicks.
+        public virtual void OnPointerClick(PointerEventData eventData)
         {
-            m_Value = newValue;
-            m_OnValueChanged.Invoke(newValue);
-        }
-    }
-}
-
-public class Toggle : Selectable, IPointerClickHandler
-{
-    [Serializable]
-    public class ToggleEvent : UnityEvent<bool>
-    {
-    }
-
-    [SerializeField]
-    bool m_IsOn;
-
-    public ToggleEvent onValueChanged = new ToggleEvent();
-
-    // A change raises onValueChanged.
-    public bool isOn
-    {
-        get { return m_IsOn; }
-        set
-        {
-            if (m_IsOn != value)
+            if (IsActive() && IsInteractable())
             {
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
+                m_OnClick.Invoke();
             }
         }
     }
 
-    public virtual void OnPointerClick(PointerEventData eventData)
+    public class Slider : Selectable
     {
-        if (IsActive() && IsInteractable())
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
         {
-            isOn = !isOn;
+        }
+
+        [SerializeField]
+        float m_MinValue;
+        [SerializeField]
+        float m_MaxValue = 1;
+        [SerializeField]
+        float m_Value;
+        SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public SliderEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        public float minValue
+        {
+            get { return m_MinValue; }
+            set
+            {
+                m_MinValue = value;
+                Set(m_Value);
+            }
+        }
+
+        public float maxValue
+        {
+            get { return m_MaxValue; }
+            set
+            {
+                m_MaxValue = value;
+                Set(m_Value);
+            }
+        }
+
+        // Clamped to [minValue, maxValue]; a change raises onValueChanged.
+        public virtual float value
+        {
+            get { return m_Value; }
+            set { Set(value); }
+        }
+
+        void Set(float input)
+        {
+            float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            if (m_Value != newValue)
+            {
+                m_Value = newValue;
+                m_OnValueChanged.Invoke(newValue);
+            }
+        }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        [SerializeField]
+        bool m_IsOn;
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        // A change raises onValueChanged.
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn != value)
+                {
+                    m_IsOn = value;
+                    onValueChanged.Invoke(value);
+                }
+            }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable())
+            {
+                isOn = !isOn;
+            }
         }
     }
 }
