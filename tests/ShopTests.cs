@@ -37,6 +37,25 @@ public class ShopTests
     }
 
     [Fact]
+    public void TappingAnItemsImagePicksThatSkinAndLockedItemsWearTheirBadge()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.ToMenu().Do("click TimeModeBtn", "click Shop");
+            Transform item = game.Find<Transform>("3");
+            Assert.True(item.Find("Lock").gameObject.activeSelf);
+            Assert.False(game.Find<Transform>("1").Find("Lock").gameObject.activeSelf);
+            Assert.False(game.Find<Transform>("0").Find("SpriImage").gameObject.activeSelf);
+
+            item.Find("SpriImage").GetComponent<UnityEngine.UI.Button>().OnPointerClick(null);
+            Assert.Equal("spinner03", Player.main.SpinSprite);
+            Assert.True(Player.main.CheckIsEquiped(1));
+            game.Do("click UpgradePanel/BackBtn");
+            Assert.Equal("spinner03a", game.Find<UnityEngine.UI.Image>("SlowMain").sprite.name);
+        }
+    }
+
+    [Fact]
     public void LevelUpPastAnUnlockLevelUnlocksThatSpinnerAndOffersIt()
     {
         using (GameSession game = new GameSession())
