@@ -24,7 +24,7 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void PlaySound(string name, float pitch = 1)
     {
-        if (Player.main != null && Player.main.SoundOpen != 0)
+        if (Player.main.SoundOpen != 0)
         {
             return;
         }
@@ -53,7 +53,7 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void PlayBGSound(string name)
     {
-        if (Player.main != null && Player.main.MusicOpen != 0)
+        if (Player.main.MusicOpen != 0)
         {
             return;
         }

@@ -76,7 +76,10 @@ namespace UnityEngine
         [field: SerializeField]
         public float volume { get; set; } = 1;
 
-        public bool isPlaying => m_Playing && clip != null && (loop || (Time.s_UnscaledTime - m_StartedAt) * Math.Abs(pitch) < clip.length);
+        public bool isPlaying
+        {
+            get { return m_Playing && clip != null && (loop || (Time.s_UnscaledTime - m_StartedAt) * Math.Abs(pitch) < clip.length); }
+        }
 
         public void Play()
         {
@@ -84,6 +87,9 @@ namespace UnityEngine
             m_StartedAt = Time.s_UnscaledTime;
         }
 
-        public void Stop() => m_Playing = false;
+        public void Stop()
+        {
+            m_Playing = false;
+        }
     }
 }

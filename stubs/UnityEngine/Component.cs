@@ -8,9 +8,15 @@ namespace UnityEngine
     {
         internal GameObject m_GameObject;
 
-        public GameObject gameObject => m_GameObject;
+        public GameObject gameObject
+        {
+            get { return m_GameObject; }
+        }
 
-        public Transform transform => m_GameObject.m_Transform;
+        public Transform transform
+        {
+            get { return m_GameObject.m_Transform; }
+        }
 
         public string tag
         {
@@ -18,7 +24,10 @@ namespace UnityEngine
             set { m_GameObject.tag = value; }
         }
 
-        internal override string GetName() => m_GameObject != null ? m_GameObject.name : base.GetName();
+        internal override string GetName()
+        {
+            return m_GameObject != null ? m_GameObject.name : base.GetName();
+        }
 
         internal override void SetName(string value)
         {
@@ -32,11 +41,20 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
+        public bool CompareTag(string tag)
+        {
+            return m_GameObject.CompareTag(tag);
+        }
 
-        public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+        public T GetComponent<T>()
+        {
+            return m_GameObject.GetComponent<T>();
+        }
 
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
+        public Component GetComponent(Type type)
+        {
+            return m_GameObject.GetComponent(type);
+        }
     }
 
     public class Behaviour : Component
@@ -57,7 +75,10 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
+        public bool isActiveAndEnabled
+        {
+            get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; }
+        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -77,7 +98,10 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
+        public void StopAllCoroutines()
+        {
+            Engine.StopCoroutines(this);
+        }
 
         // Awake the first time the behaviour is active and enabled in the scene, then OnEnable/OnDisable as that changes.
         internal void RefreshLive()

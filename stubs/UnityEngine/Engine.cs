@@ -26,7 +26,10 @@ namespace UnityEngine
         public static bool HasQuit { get; private set; }
 
         // The live scene root objects, in creation order.
-        public static List<GameObject> Roots => s_Objects.FindAll(o => !o.m_Destroyed && o.m_Transform.m_Parent == null);
+        public static List<GameObject> Roots
+        {
+            get { return s_Objects.FindAll(o => !o.m_Destroyed && o.m_Transform.m_Parent == null); }
+        }
 
         // One frame: physics, Start then Update (behaviours added during the frame wait for the next), coroutines,
         // end-of-frame destroys, then time advances.
@@ -89,7 +92,10 @@ namespace UnityEngine
         }
 
         // Input.GetKeyDown(key) is true during the next Frame().
-        public static void PressKey(KeyCode key) => Input.s_Pending.Add(key);
+        public static void PressKey(KeyCode key)
+        {
+            Input.s_Pending.Add(key);
+        }
 
         // Handlers are found on the target or its nearest ancestor that has one, as Unity's event system does.
         public static void PointerDown(GameObject target, Vector2 screenPos)
@@ -433,7 +439,10 @@ namespace UnityEngine
             return null;
         }
 
-        static bool Receives<T>(Component c) => c is T && (!(c is Behaviour b) || b.isActiveAndEnabled);
+        static bool Receives<T>(Component c)
+        {
+            return c is T && (!(c is Behaviour b) || b.isActiveAndEnabled);
+        }
 
         static void Execute<T>(GameObject go, Action<T> call)
         {

@@ -29,13 +29,25 @@ namespace UnityEngine
             }
         }
 
-        public Transform transform => m_Transform;
+        public Transform transform
+        {
+            get { return m_Transform; }
+        }
 
-        public GameObject gameObject => this;
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
 
-        public bool activeSelf => m_Active;
+        public bool activeSelf
+        {
+            get { return m_Active; }
+        }
 
-        public bool activeInHierarchy => m_Active && !m_Destroyed && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy
+        {
+            get { return m_Active && !m_Destroyed && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy); }
+        }
 
         public string tag
         {
@@ -43,7 +55,10 @@ namespace UnityEngine
             set { m_Tag = value; }
         }
 
-        public bool CompareTag(string tag) => m_Tag == tag;
+        public bool CompareTag(string tag)
+        {
+            return m_Tag == tag;
+        }
 
         public void SetActive(bool value)
         {
@@ -54,9 +69,15 @@ namespace UnityEngine
             }
         }
 
-        public static GameObject Find(string name) => Engine.Find(name);
+        public static GameObject Find(string name)
+        {
+            return Engine.Find(name);
+        }
 
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
 
         public Component AddComponent(Type componentType)
         {
@@ -92,7 +113,10 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type) => m_Components.Find(type.IsInstanceOfType);
+        public Component GetComponent(Type type)
+        {
+            return m_Components.Find(type.IsInstanceOfType);
+        }
 
         public T[] GetComponents<T>()
         {

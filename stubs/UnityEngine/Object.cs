@@ -21,17 +21,35 @@ namespace UnityEngine
             set { SetName(value); }
         }
 
-        internal virtual string GetName() => m_Name;
+        internal virtual string GetName()
+        {
+            return m_Name;
+        }
 
-        internal virtual void SetName(string value) => m_Name = value;
+        internal virtual void SetName(string value)
+        {
+            m_Name = value;
+        }
 
-        public int GetInstanceID() => m_InstanceID;
+        public int GetInstanceID()
+        {
+            return m_InstanceID;
+        }
 
-        public override string ToString() => name + " (" + GetType().FullName + ")";
+        public override string ToString()
+        {
+            return name + " (" + GetType().FullName + ")";
+        }
 
-        public override int GetHashCode() => m_InstanceID;
+        public override int GetHashCode()
+        {
+            return m_InstanceID;
+        }
 
-        public override bool Equals(object other) => other is Object o ? this == o : other == null && this == null;
+        public override bool Equals(object other)
+        {
+            return other is Object o ? this == o : other == null && this == null;
+        }
 
         // A destroyed object compares equal to null, as in Unity.
         public static bool operator ==(Object x, Object y)
@@ -45,9 +63,15 @@ namespace UnityEngine
             return ReferenceEquals(x, y);
         }
 
-        public static bool operator !=(Object x, Object y) => !(x == y);
+        public static bool operator !=(Object x, Object y)
+        {
+            return !(x == y);
+        }
 
-        public static implicit operator bool(Object o) => o != null;
+        public static implicit operator bool(Object o)
+        {
+            return o != null;
+        }
 
         // Takes effect at the end of the frame.
         public static void Destroy(Object obj)
@@ -65,9 +89,15 @@ namespace UnityEngine
             Engine.QueueDestroy(obj);
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Clone(original, null, false);
+        }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, true);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Clone(original, parent, true);
+        }
 
         static Object Clone(Object original, Transform parent, bool hasParent)
         {
@@ -168,9 +198,15 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            return (T)CreateInstance(typeof(T));
+        }
 
-        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            return (ScriptableObject)Activator.CreateInstance(type, true);
+        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -143,7 +143,10 @@ namespace UnityEngine
         }
 
         // Δv = force / mass × 1/60 at the next physics step.
-        public void AddForce(Vector2 force) => m_Force += force;
+        public void AddForce(Vector2 force)
+        {
+            m_Force += force;
+        }
     }
 
     public class Collider2D : Behaviour
@@ -151,7 +154,10 @@ namespace UnityEngine
         [field: SerializeField]
         public Vector2 offset { get; set; }
 
-        internal Vector2 Center => (Vector2)transform.position + offset;
+        internal Vector2 Center
+        {
+            get { return (Vector2)transform.position + offset; }
+        }
     }
 
     public sealed class BoxCollider2D : Collider2D
@@ -170,8 +176,14 @@ namespace UnityEngine
         // The other object's collider.
         public Collider2D collider { get; }
 
-        public GameObject gameObject => collider.gameObject;
+        public GameObject gameObject
+        {
+            get { return collider.gameObject; }
+        }
 
-        public Transform transform => collider.transform;
+        public Transform transform
+        {
+            get { return collider.transform; }
+        }
     }
 }

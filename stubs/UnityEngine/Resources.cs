@@ -54,7 +54,10 @@ namespace UnityEngine
             return null;
         }
 
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
+        public static T Load<T>(string path) where T : Object
+        {
+            return Load(path) as T;
+        }
 
         static Object Read(string file, string extension)
         {
@@ -200,7 +203,10 @@ namespace UnityEngine
             return new Texture2D(ok ? BigEndian(h, 16) : 0, ok ? BigEndian(h, 20) : 0);
         }
 
-        static int BigEndian(byte[] b, int at) => (b[at] << 24) | (b[at + 1] << 16) | (b[at + 2] << 8) | b[at + 3];
+        static int BigEndian(byte[] b, int at)
+        {
+            return (b[at] << 24) | (b[at + 1] << 16) | (b[at + 2] << 8) | b[at + 3];
+        }
 
         // Length = data size / byte rate, from the RIFF chunks.
         static Object ReadWav(string file)

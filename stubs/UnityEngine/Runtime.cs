@@ -18,10 +18,22 @@ namespace UnityEngine
             set { s_TimeScale = Math.Max(0, value); }
         }
 
-        public static float deltaTime => Step * s_TimeScale;
-        public static float unscaledDeltaTime => Step;
-        public static float time => (float)s_Time;
-        public static float unscaledTime => (float)s_UnscaledTime;
+        public static float deltaTime
+        {
+            get { return Step * s_TimeScale; }
+        }
+        public static float unscaledDeltaTime
+        {
+            get { return Step; }
+        }
+        public static float time
+        {
+            get { return (float)s_Time; }
+        }
+        public static float unscaledTime
+        {
+            get { return (float)s_UnscaledTime; }
+        }
         public static int frameCount { get; private set; }
 
         internal static void Advance()
@@ -45,10 +57,16 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> s_Pending = new HashSet<KeyCode>();
 
-        public static Vector3 mousePosition => s_MousePosition;
+        public static Vector3 mousePosition
+        {
+            get { return s_MousePosition; }
+        }
 
         // True only in the frame after the press was given (Engine.PressKey).
-        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return s_Down.Contains(key);
+        }
     }
 
     public enum KeyCode
@@ -61,8 +79,14 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width => 1080;
-        public static int height => 1920;
+        public static int width
+        {
+            get { return 1080; }
+        }
+        public static int height
+        {
+            get { return 1920; }
+        }
     }
 
     public enum RuntimePlatform
@@ -73,25 +97,61 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
-        public static string persistentDataPath => Directory.GetCurrentDirectory();
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.LinuxPlayer; }
+        }
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+        public static string persistentDataPath
+        {
+            get { return Directory.GetCurrentDirectory(); }
+        }
 
         // Sends OnApplicationQuit, then the run has ended (Engine.HasQuit).
-        public static void Quit() => Engine.Quit();
+        public static void Quit()
+        {
+            Engine.Quit();
+        }
     }
 
     // To the console and Engine.Log; errors and exceptions also to Engine.Errors.
     public static class Debug
     {
-        public static void Log(object message) => Engine.Write(0, Text(message));
-        public static void LogFormat(string format, params object[] args) => Engine.Write(0, string.Format(format, args));
-        public static void LogWarning(object message) => Engine.Write(1, Text(message));
-        public static void LogWarningFormat(string format, params object[] args) => Engine.Write(1, string.Format(format, args));
-        public static void LogError(object message) => Engine.Write(2, Text(message));
-        public static void LogErrorFormat(string format, params object[] args) => Engine.Write(2, string.Format(format, args));
-        public static void LogException(Exception exception) => Engine.Write(2, exception.ToString());
+        public static void Log(object message)
+        {
+            Engine.Write(0, Text(message));
+        }
+        public static void LogFormat(string format, params object[] args)
+        {
+            Engine.Write(0, string.Format(format, args));
+        }
+        public static void LogWarning(object message)
+        {
+            Engine.Write(1, Text(message));
+        }
+        public static void LogWarningFormat(string format, params object[] args)
+        {
+            Engine.Write(1, string.Format(format, args));
+        }
+        public static void LogError(object message)
+        {
+            Engine.Write(2, Text(message));
+        }
+        public static void LogErrorFormat(string format, params object[] args)
+        {
+            Engine.Write(2, string.Format(format, args));
+        }
+        public static void LogException(Exception exception)
+        {
+            Engine.Write(2, exception.ToString());
+        }
 
-        static string Text(object message) => message == null ? "Null" : message.ToString();
+        static string Text(object message)
+        {
+            return message == null ? "Null" : message.ToString();
+        }
     }
 }

@@ -53,9 +53,15 @@ namespace UnityEngine
             parent.m_Children.Add(this);
         }
 
-        public int childCount => m_Children.Count;
+        public int childCount
+        {
+            get { return m_Children.Count; }
+        }
 
-        public Transform GetChild(int index) => m_Children[index];
+        public Transform GetChild(int index)
+        {
+            return m_Children[index];
+        }
 
         // A direct child by name, or a child path "a/b"; inactive children included.
         public Transform Find(string n)
@@ -96,11 +102,20 @@ namespace UnityEngine
             set { m_LocalEuler = Wrap(m_Parent == null ? value : value - m_Parent.eulerAngles); }
         }
 
-        public void Rotate(Vector3 eulers) => m_LocalEuler = Wrap(m_LocalEuler + eulers);
+        public void Rotate(Vector3 eulers)
+        {
+            m_LocalEuler = Wrap(m_LocalEuler + eulers);
+        }
 
-        static Vector3 Wrap(Vector3 v) => new Vector3(Wrap(v.x), Wrap(v.y), Wrap(v.z));
+        static Vector3 Wrap(Vector3 v)
+        {
+            return new Vector3(Wrap(v.x), Wrap(v.y), Wrap(v.z));
+        }
 
-        static float Wrap(float a) => a - (float)System.Math.Floor(a / 360f) * 360f;
+        static float Wrap(float a)
+        {
+            return a - (float)System.Math.Floor(a / 360f) * 360f;
+        }
 
         public void SetAsFirstSibling()
         {
@@ -120,9 +135,15 @@ namespace UnityEngine
             }
         }
 
-        public int GetSiblingIndex() => m_Parent != null ? m_Parent.m_Children.IndexOf(this) : Engine.Roots.IndexOf(gameObject);
+        public int GetSiblingIndex()
+        {
+            return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : Engine.Roots.IndexOf(gameObject);
+        }
 
-        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
+        public IEnumerator GetEnumerator()
+        {
+            return m_Children.ToArray().GetEnumerator();
+        }
     }
 
     // anchoredPosition is a view of localPosition here (no anchors or layout).

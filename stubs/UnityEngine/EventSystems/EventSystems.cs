@@ -23,7 +23,10 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        public virtual bool IsActive() => isActiveAndEnabled;
+        public virtual bool IsActive()
+        {
+            return isActiveAndEnabled;
+        }
     }
 
     // Only the type that event data is made with, as in Unity; Engine delivers the events.

@@ -26,7 +26,10 @@ namespace UnityEngine.UI
             set { m_Material = value; }
         }
 
-        public RectTransform rectTransform => transform as RectTransform;
+        public RectTransform rectTransform
+        {
+            get { return transform as RectTransform; }
+        }
 
         public virtual void SetVerticesDirty()
         {

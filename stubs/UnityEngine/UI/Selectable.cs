@@ -16,7 +16,10 @@ namespace UnityEngine.UI
             set { m_Interactable = value; }
         }
 
-        public virtual bool IsInteractable() => m_Interactable;
+        public virtual bool IsInteractable()
+        {
+            return m_Interactable;
+        }
     }
 
     public class Button : Selectable, IPointerClickHandler
