@@ -73,9 +73,6 @@ namespace UnityEngine
         [field: SerializeField]
         public bool loop { get; set; }
 
-        [field: SerializeField]
-        public float volume { get; set; } = 1;
-
         public bool isPlaying
         {
             get { return m_Playing && clip != null && (loop || (Time.s_UnscaledTime - m_StartedAt) * Math.Abs(pitch) < clip.length); }

@@ -348,17 +348,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine c in s_Coroutines)
-            {
-                if (ReferenceEquals(c.m_Owner, owner))
-                {
-                    c.m_Done = true;
-                }
-            }
-        }
-
         static void Step(Coroutine c)
         {
             try

@@ -55,11 +55,6 @@ namespace UnityEngine
             set { m_Tag = value; }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return m_Tag == tag;
-        }
-
         public void SetActive(bool value)
         {
             if (m_Active != value)

@@ -135,10 +135,6 @@ namespace UnityEngine
         {
             get { return x * x + y * y + z * z; }
         }
-        public Vector3 normalized
-        {
-            get { return Normalize(this); }
-        }
 
         public static Vector3 Normalize(Vector3 value)
         {
@@ -273,14 +269,6 @@ namespace UnityEngine
         {
             return value < min ? min : value > max ? max : value;
         }
-        public static float Clamp01(float value)
-        {
-            return Clamp(value, 0, 1);
-        }
-        public static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * Clamp01(t);
-        }
         public static float Round(float f)
         {
             return (float)Math.Round(f);
@@ -288,10 +276,6 @@ namespace UnityEngine
         public static int RoundToInt(float f)
         {
             return (int)Math.Round(f);
-        }
-        public static float Sign(float f)
-        {
-            return f >= 0 ? 1 : -1;
         }
     }
 
@@ -302,11 +286,6 @@ namespace UnityEngine
         public static float value
         {
             get { return (float)s_Random.NextDouble(); }
-        }
-
-        public static void InitState(int seed)
-        {
-            s_Random = new System.Random(seed);
         }
 
         public static float Range(float minInclusive, float maxInclusive)

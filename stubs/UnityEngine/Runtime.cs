@@ -30,22 +30,15 @@ namespace UnityEngine
         {
             get { return (float)s_Time; }
         }
-        public static float unscaledTime
-        {
-            get { return (float)s_UnscaledTime; }
-        }
-        public static int frameCount { get; private set; }
 
         internal static void Advance()
         {
-            frameCount++;
             s_Time += deltaTime;
             s_UnscaledTime += Step;
         }
 
         internal static void Reset()
         {
-            frameCount = 0;
             s_Time = s_UnscaledTime = 0;
             s_TimeScale = 1;
         }
@@ -131,10 +124,6 @@ namespace UnityEngine
         public static void LogWarning(object message)
         {
             Engine.Write(1, Text(message));
-        }
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Engine.Write(1, string.Format(format, args));
         }
         public static void LogError(object message)
         {
