@@ -123,7 +123,8 @@ public static class Host
     }
 
     /// <summary>
-    /// "NAME" is searched on the top-most panel that has it; "Panel/NAME" on that panel only.
+    /// "NAME" is searched on the top-most panel that has it; "A/NAME" inside the panel, or the
+    /// active object on a panel, named A.
     /// </summary>
     public static Component Find(string name, Type type)
     {
@@ -137,11 +138,12 @@ public static class Host
         List<GameObject> panels = Panels();
         for (int i = panels.Count - 1; i >= 0; i--)
         {
-            if (panelName != null && panels[i].name != panelName)
+            Component scope = panelName == null || panels[i].name == panelName ? panels[i].transform : FindIn(panels[i].transform, panelName, typeof(Transform));
+            if (scope == null)
             {
                 continue;
             }
-            Component found = FindIn(panels[i].transform, name, type);
+            Component found = FindIn(scope.transform, name, type);
             if (found != null)
             {
                 return found;
@@ -188,7 +190,8 @@ public static class Host
     }
 
     /// <summary>
-    /// Prints each open panel, top-most last, with its active children that show something.
+    /// Prints each open panel, top-most last, with its active children that show something, then
+    /// the native ad while it is on screen.
     /// </summary>
     public static void Show(TextWriter output)
     {
@@ -196,6 +199,10 @@ public static class Host
         {
             output.WriteLine("[" + panel.name + "]");
             ShowChildren(panel.transform, "  ", output);
+        }
+        if (GameObject.Find("NativeAdPanel") != null)
+        {
+            output.WriteLine("[NativeAdPanel]");
         }
     }
 

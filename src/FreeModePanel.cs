@@ -202,6 +202,7 @@ public class FreeModePanel : PanelLogic
         quickOver.gameObject.SetActive(false);
         spinnerControl.OnGameBegin();
         lastScore = 0;
+        coinLastScore = 0;
         if (systemPanel != null)
             systemPanel.SetSystemPanelState(true);
     }

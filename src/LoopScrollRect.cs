@@ -5,13 +5,15 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// A scrolling list of totalCount cells. Enabled with its callbacks set, it takes each cell from
 /// m_spawnCallBack, puts it under itself at i * cellSize plus the scroll offset along the axis,
-/// and fills it with m_callBack(cell, i). A drag moves the cells; on release the list settles on
-/// the cell nearest its origin and reports it through onScrollSelected and m_moveCallback.
+/// and fills it with m_callBack(cell, i). The view shows viewCount cells from the origin. A drag
+/// moves the cells; on release the list settles on whole cells within its ends and reports the
+/// middle one it shows through onScrollSelected and m_moveCallback.
 /// </summary>
 public abstract class LoopScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
     public int totalCount;
     public float cellSize = 200;
+    public int viewCount = 1;
     public LoopScrollManager.LoopScrollCallBack m_callBack;
     public LoopScrollManager.DespawnCallBack m_despawnCallBack;
     public LoopScrollManager.SpawnCallBack m_spawnCallBack;
@@ -99,9 +101,11 @@ public abstract class LoopScrollRect : UIBehaviour, IBeginDragHandler, IDragHand
         {
             return;
         }
-        int index = cellSize > 0 ? Mathf.Clamp(Mathf.RoundToInt(-offset / cellSize), 0, cells.Count - 1) : 0;
-        offset = -index * cellSize;
+        int first = Mathf.Clamp(Mathf.RoundToInt(-offset / cellSize), 0, cells.Count - viewCount);
+        offset = -first * cellSize;
         Layout();
+
+        int index = first + viewCount / 2;
 
         if (cells[index] != null)
         {
@@ -122,11 +126,6 @@ public abstract class LoopScrollRect : UIBehaviour, IBeginDragHandler, IDragHand
         for (int i = 0; i < totalCount; i++)
         {
             GameObject cell = m_spawnCallBack();
-            if (cell == null)
-            {
-                LogSystem.LogError("LoopScrollRect: spawn gave no cell");
-                return;
-            }
             cell.transform.SetParent(transform, false);
             cell.transform.localPosition = GetPosition(i * cellSize + offset);
             cells.Add(cell);

@@ -143,6 +143,7 @@ public class TimeModePanel : PanelLogic
 
         TimerManager.Destroy("GameCount");
         TimerManager.Destroy("GameCoin");
+        TimerManager.Destroy("delayerOver");
     }
 
 
@@ -353,6 +354,7 @@ public class TimeModePanel : PanelLogic
 
         leftTime.text = "20";
         lastScore = 0;
+        coinLastScore = 0;
         spinnerControl.resistance = Player.main.GetResistance();
 
         // The SystemPanel is only created after StartGame runs in OnInit, so systemPanel is still
@@ -586,6 +588,7 @@ public class TossModePanel : PanelLogic
         scoreText.text = "0";
         spinnerControlRotateSelf.Ready();
         this.lastScore = 0;
+        coinLastScore = 0;
 
         // The SystemPanel is created after StartGame in OnInit, so it is null on the first call.
         if (systemPanel != null)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -50,7 +51,19 @@ public class ModeTests
             RectTransform main = game.Find<RectTransform>("Main");
             Assert.True(main.anchoredPosition.y > 1);
             Assert.DoesNotContain("GameOverPanel", game.Panels);
-            game.Do("wait 10");
+
+            // Nine more taps, then the furthest sideways that ten taps can push (0.2 of each
+            // 2000 push to one side, mass 1): the floor still catches the fall.
+            for (int i = 0; i < 9; i++)
+            {
+                game.Do("down Main 540 960", "up", "wait 0.4");
+            }
+            Rigidbody2D body = main.GetComponent<Rigidbody2D>();
+            body.velocity = new Vector2(10 * 2000 * 0.2f / (float)System.Math.Sqrt(1.04) / 60, body.velocity.y);
+            for (int i = 0; i < 20 && !game.Panels.Contains("GameOverPanel"); i++)
+            {
+                game.Do("wait 10", "click UnLockNewSpinnerPanel/GoOn");
+            }
             Assert.Equal("GameOverPanel", game.Top);
             Assert.True(long.Parse(game.Text("Score")) > 0);
             Assert.True(main.anchoredPosition.y < -4);
@@ -100,6 +113,40 @@ public class ModeTests
             game.Do("click Pause", "click Menu");
             Assert.Equal(new[] { "MainGamePanel" }, game.Panels);
             Assert.Equal(1, Time.timeScale);
+        }
+    }
+
+    [Fact]
+    public void LeavingInTheTwoSecondsBeforeGameOverOpensNoGameOverLater()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.ToMenu().Do("click TimeModeBtn", "down SpinnerControl 900 900", "move 900 1000", "up", "wait 21");
+            game.Do("click Pause", "click Menu", "wait 4");
+            Assert.Equal(new[] { "MainGamePanel" }, game.Panels);
+            Assert.Equal(0, Player.main.timeHighScore);
+        }
+    }
+
+    [Theory]
+    [InlineData("TimeModeBtn")]
+    [InlineData("FreeModeBtn")]
+    public void APlayedAgainRoundsFirstCoinCheckPaysForItsOwnScore(string mode)
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.ToMenu().Do("click " + mode).Spin().Do("wait 25", "click GameOverPanel/BackBtn");
+            List<long> scores = new List<long>();
+            Player.main.onCoinChange.AppendCalls(args => scores.Add(long.Parse(game.Text("ScoreText"))));
+            int coins = Player.main.Coin;
+            string[] circle = { "move 540 1360", "move 180 1000", "move 600 600", "move 900 1000" };
+            game.Do("down SpinnerControl 900 1000");
+            for (int i = 0; i < 100 && scores.Count == 0; i++)
+            {
+                game.Do(circle[i % 4], "wait 0.1");
+            }
+            Assert.True(scores[0] >= 1000);
+            Assert.Equal(scores[0] / 500, Player.main.Coin - coins);
         }
     }
 }

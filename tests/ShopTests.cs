@@ -13,8 +13,11 @@ public class ShopTests
             game.Do("click TimeModeBtn", "click Shop");
             Assert.Equal("UpgradePanel", game.Top);
 
-            // Cells are 200 wide and cell 3 shows spinner 2.
-            game.Do("drag LoopScroll -600 0");
+            // Cells are 200 wide and the list settles on the middle of the five it shows: past
+            // the right end it stops at spinner 26, and each cell dragged back is one spinner.
+            game.Do("drag LoopScroll -8000 0");
+            Assert.Equal(TemplateManager.GetTemplateData<SpinnerPropertyData>().GetTemplate(26).Levels[0].speed.ToString(), game.Text("Speed"));
+            game.Do("drag LoopScroll 4800 0");
             SpinnerProperty spinner = TemplateManager.GetTemplateData<SpinnerPropertyData>().GetTemplate(2);
             Assert.Equal(spinner.UnLockCoin.ToString(), game.Text("UnLockNeedCoin"));
             Assert.Equal(spinner.Levels[0].speed.ToString(), game.Text("Speed"));
@@ -47,7 +50,7 @@ public class ShopTests
             Assert.False(game.Find<Transform>("1").Find("Lock").gameObject.activeSelf);
             Assert.False(game.Find<Transform>("0").Find("SpriImage").gameObject.activeSelf);
 
-            item.Find("SpriImage").GetComponent<UnityEngine.UI.Button>().OnPointerClick(null);
+            game.Do("click 3/SpriImage");
             Assert.Equal("spinner03", Player.main.SpinSprite);
             Assert.True(Player.main.CheckIsEquiped(1));
             game.Do("click UpgradePanel/BackBtn");

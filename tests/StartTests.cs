@@ -14,6 +14,11 @@ public class StartTests
             Assert.Equal("LoadingPanel", game.Top);
             game.Do("wait 0.2");
             Assert.Equal(new[] { "MainGamePanel" }, game.Panels);
+
+            // The native ad is on over the menu; the back key takes it away before anything else.
+            game.Do("show", "key Escape", "show");
+            Assert.Single(game.Output.ToString().Split('\n'), line => line.Trim() == "[NativeAdPanel]");
+            Assert.Equal(new[] { "MainGamePanel" }, game.Panels);
         }
     }
 }
