@@ -7,10 +7,6 @@ public class GridSizeFitter : MonoBehaviour
 {
     public void StartFit()
     {
-        LoopScrollRect scroll = GetComponent<LoopScrollRect>();
-        if (scroll != null)
-        {
-            scroll.enabled = true;
-        }
+        GetComponent<LoopScrollRect>().enabled = true;
     }
 }

@@ -16,7 +16,6 @@ public class Player
     public const long ExpPerLevel = 5000;
     public const int ADCoin = 100;
     public const int BGPrice = 500;
-    public const int BGCount = 8;
 
     public static Player main;
 
@@ -216,7 +215,7 @@ public class Player
     {
         int level = GetSpinnerLevel(index);
         SpinnerProperty sp = GetSpinner(index);
-        if (level == 0 || sp == null || level >= sp.Levels.Count)
+        if (level == 0 || level >= sp.Levels.Count)
             return;
         int cost = sp.Levels[level - 1].cost;
         if (Coin < cost)
@@ -229,7 +228,7 @@ public class Player
     public void UnLockByCoin(int index, Action cb)
     {
         SpinnerProperty sp = GetSpinner(index);
-        if (GetSpinnerLevel(index) > 0 || sp == null || Coin < sp.UnLockCoin)
+        if (GetSpinnerLevel(index) > 0 || Coin < sp.UnLockCoin)
             return;
         Coin -= sp.UnLockCoin;
         spinnerLevels[index] = 1;
@@ -252,7 +251,7 @@ public class Player
 
     public bool UnLockBG(int index)
     {
-        if (index < 0 || index >= BGCount || unLockBGs.Contains(index) || Coin < BGPrice)
+        if (unLockBGs.Contains(index) || Coin < BGPrice)
             return false;
         Coin -= BGPrice;
         unLockBGs.Add(index);

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -10,17 +9,18 @@ public class SoundManager : MonoBehaviour
     public static SoundManager Instance;
 
     private AudioSource bgSource;
-    private List<AudioSource> soundSources = new List<AudioSource>();
+    private AudioSource soundSource;
 
     public void Init()
     {
         Instance = this;
         bgSource = gameObject.AddComponent<AudioSource>();
         bgSource.loop = true;
+        soundSource = gameObject.AddComponent<AudioSource>();
     }
 
     /// <summary>
-    /// Plays the clip once; effects overlap, each on a free AudioSource.
+    /// Plays the clip once on the effects AudioSource, in place of the effect playing.
     /// </summary>
     public void PlaySound(string name, float pitch = 1)
     {
@@ -35,16 +35,9 @@ public class SoundManager : MonoBehaviour
             {
                 return;
             }
-            AudioSource source = soundSources.Find(s => s != null && !s.isPlaying);
-            if (source == null)
-            {
-                source = gameObject.AddComponent<AudioSource>();
-                soundSources.Add(source);
-            }
-            source.clip = clip;
-            source.pitch = pitch;
-            source.loop = false;
-            source.Play();
+            soundSource.clip = clip;
+            soundSource.pitch = pitch;
+            soundSource.Play();
         });
     }
 

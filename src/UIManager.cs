@@ -49,10 +49,6 @@ public static class UIManager
             LogSystem.LogError("cannot find panel view UI/" + name);
             return null;
         }
-        if (uiRoot == null)
-        {
-            uiRoot = new GameObject("UIRoot");
-        }
         GameObject view = Object.Instantiate(prefab);
         view.name = name;
         view.transform.AttachTo(uiRoot.transform);

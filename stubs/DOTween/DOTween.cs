@@ -25,7 +25,7 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset, Linear, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic
+        OutQuad, InCubic
     }
 
     public static class DOTween

@@ -46,12 +46,7 @@ namespace DG.Tweening
             float u = 1 - t;
             switch (ease)
             {
-                case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * u * u;
                 case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: return 1 - u * u * u;
-                case Ease.InOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - 4 * u * u * u;
                 default: return 1 - u * u;
             }
         }

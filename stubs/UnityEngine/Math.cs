@@ -24,10 +24,6 @@ namespace UnityEngine
         {
             get { return new Vector2(1, 1); }
         }
-        public static Vector2 up
-        {
-            get { return new Vector2(0, 1); }
-        }
 
         public float magnitude
         {
@@ -117,10 +113,6 @@ namespace UnityEngine
         public static Vector3 one
         {
             get { return new Vector3(1, 1, 1); }
-        }
-        public static Vector3 up
-        {
-            get { return new Vector3(0, 1, 0); }
         }
         public static Vector3 forward
         {
@@ -223,16 +215,7 @@ namespace UnityEngine
     {
         public Rect(float x, float y, float width, float height)
         {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
         }
-
-        public float x { get; set; }
-        public float y { get; set; }
-        public float width { get; set; }
-        public float height { get; set; }
     }
 
     public static class Mathf
@@ -241,23 +224,11 @@ namespace UnityEngine
         {
             return Math.Abs(f);
         }
-        public static int Abs(int value)
-        {
-            return Math.Abs(value);
-        }
         public static float Max(float a, float b)
         {
             return a > b ? a : b;
         }
-        public static int Max(int a, int b)
-        {
-            return a > b ? a : b;
-        }
         public static float Min(float a, float b)
-        {
-            return a < b ? a : b;
-        }
-        public static int Min(int a, int b)
         {
             return a < b ? a : b;
         }
@@ -269,10 +240,6 @@ namespace UnityEngine
         {
             return value < min ? min : value > max ? max : value;
         }
-        public static float Round(float f)
-        {
-            return (float)Math.Round(f);
-        }
         public static int RoundToInt(float f)
         {
             return (int)Math.Round(f);
@@ -282,11 +249,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random s_Random = new System.Random();
-
-        public static float value
-        {
-            get { return (float)s_Random.NextDouble(); }
-        }
 
         public static float Range(float minInclusive, float maxInclusive)
         {
@@ -317,12 +279,6 @@ namespace UnityEngine
         AnimationCurve(params float[][] keys)
         {
             m_Keys.AddRange(keys);
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float s = timeEnd == timeStart ? 0 : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new[] { timeStart, valueStart, s, s }, new[] { timeEnd, valueEnd, s, s });
         }
 
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)

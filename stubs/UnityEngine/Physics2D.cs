@@ -151,12 +151,9 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        [field: SerializeField]
-        public Vector2 offset { get; set; }
-
         internal Vector2 Center
         {
-            get { return (Vector2)transform.position + offset; }
+            get { return transform.position; }
         }
     }
 
@@ -179,11 +176,6 @@ namespace UnityEngine
         public GameObject gameObject
         {
             get { return collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return collider.transform; }
         }
     }
 }

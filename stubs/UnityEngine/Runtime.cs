@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         internal const float Step = 1f / 60f;
         static float s_TimeScale = 1;
-        internal static double s_Time;
         internal static double s_UnscaledTime;
 
         public static float timeScale
@@ -26,20 +25,14 @@ namespace UnityEngine
         {
             get { return Step; }
         }
-        public static float time
-        {
-            get { return (float)s_Time; }
-        }
-
         internal static void Advance()
         {
-            s_Time += deltaTime;
             s_UnscaledTime += Step;
         }
 
         internal static void Reset()
         {
-            s_Time = s_UnscaledTime = 0;
+            s_UnscaledTime = 0;
             s_TimeScale = 1;
         }
     }
@@ -64,10 +57,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Home = 278, End, Menu = 319, Mouse0 = 323, Mouse1,
+        Escape = 27,
     }
 
     public static class Screen
@@ -84,7 +74,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16,
+        IPhonePlayer = 8, Android = 11, LinuxPlayer = 13,
     }
 
     public static class Application

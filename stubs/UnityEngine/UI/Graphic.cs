@@ -26,11 +26,6 @@ namespace UnityEngine.UI
             set { m_Material = value; }
         }
 
-        public RectTransform rectTransform
-        {
-            get { return transform as RectTransform; }
-        }
-
         public virtual void SetVerticesDirty()
         {
         }

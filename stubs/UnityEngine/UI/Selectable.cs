@@ -68,27 +68,7 @@ namespace UnityEngine.UI
             set { m_OnValueChanged = value; }
         }
 
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value);
-            }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set
-            {
-                m_MaxValue = value;
-                Set(m_Value);
-            }
-        }
-
-        // Clamped to [minValue, maxValue]; a change raises onValueChanged.
+        // Clamped to [m_MinValue, m_MaxValue]; a change raises onValueChanged.
         public virtual float value
         {
             get { return m_Value; }
