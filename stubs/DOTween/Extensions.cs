@@ -1,4 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): the settings and shortcut extension methods the game calls.
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,29 +37,26 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.Add(new Tweener(target, duration, () =>
-            {
-                Vector3 from = target.position;
-                return t => target.position = from + (endValue - from) * t;
-            }));
+            return To(target, () => target.position, v => target.position = v, endValue, duration);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.Add(new Tweener(target, duration, () =>
-            {
-                Vector3 from = target.localPosition;
-                return t => target.localPosition = from + (endValue - from) * t;
-            }));
+            return To(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
-            Vector3 end = new Vector3(endValue, endValue, endValue);
+            return To(target, () => target.localScale, v => target.localScale = v, new Vector3(endValue, endValue, endValue), duration);
+        }
+
+        // A tween of one Vector3 property of the target, from its value at the start to endValue.
+        static Tweener To(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration)
+        {
             return DOTween.Add(new Tweener(target, duration, () =>
             {
-                Vector3 from = target.localScale;
-                return t => target.localScale = from + (end - from) * t;
+                Vector3 from = getter();
+                return t => setter(from + (endValue - from) * t);
             }));
         }
 
