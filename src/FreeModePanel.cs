@@ -198,7 +198,7 @@ public class FreeModePanel : PanelLogic
     {
         scoreText.text = "0";
         highScoreScoreText.text = Player.main.mainHighScore.ToString();
-        guideAni.SetActive(false);
+        guideAni.SetActive(true);
         quickOver.gameObject.SetActive(false);
         spinnerControl.OnGameBegin();
         lastScore = 0;
@@ -264,7 +264,7 @@ public class FreeModePanel : PanelLogic
             GameObject go = PoolManagerUtils.PopPrefab(PoolManagerUtils.PoolKey.CoinPrefab);
             go.gameObject.SetActive(true);
             go.transform.AttachTo(coinFactory.transform);
-            Vector3 target = new Vector3(coinFactory.transform.position.x + UnityEngine.Random.Range(-200f, 200f), coinFactory.transform.position.y + UnityEngine.Random.Range(-100f, 100f));
+            Vector3 target = new Vector3(UnityEngine.Random.Range(-200f, 200f), UnityEngine.Random.Range(-100f, 100f));
 
             MyCurve curve = go.GetComponent<MyCurve>();
             go.GetComponent<RectTransform>().DOLocalMove(target, UnityEngine.Random.Range(0.2f, 0.4f)).SetEase(curve.curve1).OnComplete(() =>

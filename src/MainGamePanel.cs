@@ -84,10 +84,10 @@ public class MainGamePanel : PanelLogic
 
     private void Update()
     {
-        // Escape first closes a native ad if one exists. Otherwise it toggles the quit dialog.
+        // Escape first closes a native ad that is on screen. Otherwise it toggles the quit dialog.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (Launch.instance.NativeAdPanel != null)
+            if (Launch.instance.NativeAdPanel != null && Launch.instance.NativeAdPanel.activeSelf)
             {
                 Destroy(Launch.instance.NativeAdPanel);
             }

@@ -13,7 +13,7 @@ public class SaveLoad
         string path = string.Empty;
         if (Application.platform == RuntimePlatform.Android)
         {
-            return Application.persistentDataPath.Replace(".apk", "/Documents/").Replace("app", string.Empty);
+            return Application.persistentDataPath.Replace(".apk", "/Documents/");
         }
 
         if (Application.platform == RuntimePlatform.IPhonePlayer)
@@ -61,20 +61,21 @@ public class SaveLoad
     public static void WriteSaveFile(string filename, object obj, Type iFileType)
     {
         string fullPath = GetDocumentPath() + filename;
-        FileStream fs = new FileStream(fullPath, FileMode.Create);
+        MemoryStream ms = new MemoryStream();
 
         BinaryFormatter formatter = new BinaryFormatter();
         try
         {
-            formatter.Serialize(fs, obj);
+            formatter.Serialize(ms, obj);
+            File.WriteAllBytes(fullPath, ms.ToArray());
         }
         catch (SerializationException e)
         {
-            LogSystem.Log(e);
+            LogSystem.LogError(e);
         }
         finally
         {
-            fs.Close();
+            ms.Close();
         }
 
         return;

@@ -45,6 +45,7 @@ public class SpinnerControl : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     public void OnGameBegin()
     {
         totleRotate = 0;
+        tempScore = 0;
 
         speed = 0f;
         endCount = 0;

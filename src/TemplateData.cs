@@ -71,7 +71,7 @@ public class TemplateDict<K, T> : TemplateData
         data = list.ToArray();
     }
     /// <summary>
-    /// If the text contains "=", each "\n" line splits at its first "=": "a=b=c" gives Key "a" and
+    /// If the text contains "=", each "\r\n" or "\n" line splits at its first "=": "a=b=c" gives Key "a" and
     /// Value "b=c". "[n]" in a value becomes a newline. A line with an empty side, such as "a=" or
     /// "=b", is dropped. Otherwise each "\r\n" line becomes a row whose Key and Value are both the
     /// whole line.
@@ -81,7 +81,7 @@ public class TemplateDict<K, T> : TemplateData
         List<T> list = new List<T>();
         if (text.Contains("="))
         {
-            var lines = text.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            var lines = text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             for (var i = 0; i < lines.Length; i++)
             {
                 // T needs a public parameterless constructor and settable string Key and Value

@@ -408,8 +408,8 @@ public class TimeModePanel : PanelLogic
             GameObject coinObj = PoolManagerUtils.PopPrefab(PoolManagerUtils.PoolKey.CoinPrefab);
             coinObj.gameObject.SetActive(true);
             coinObj.transform.AttachTo(coinFactory.transform);
-            Vector3 endV = new Vector3(coinFactory.transform.position.x + UnityEngine.Random.Range(-200f, 200f),
-                coinFactory.transform.position.y + UnityEngine.Random.Range(-100f, 100f));
+            Vector3 endV = new Vector3(UnityEngine.Random.Range(-200f, 200f),
+                UnityEngine.Random.Range(-100f, 100f));
             MyCurve curve = coinObj.GetComponent<MyCurve>();
 
             coinObj.GetComponent<RectTransform>().DOLocalMove(endV, UnityEngine.Random.Range(0.2f, 0.4f)).SetEase(curve.curve1).OnComplete(() =>
@@ -757,8 +757,8 @@ public class TossModePanel : PanelLogic
             GameObject coinObj = PoolManagerUtils.PopPrefab(PoolManagerUtils.PoolKey.CoinPrefab);
             coinObj.gameObject.SetActive(true);
             coinObj.transform.AttachTo(coinFactory.transform);
-            Vector3 endV = new Vector3(coinFactory.transform.position.x + UnityEngine.Random.Range(-200f, 200f),
-                coinFactory.transform.position.y + UnityEngine.Random.Range(-100f, 100f));
+            Vector3 endV = new Vector3(UnityEngine.Random.Range(-200f, 200f),
+                UnityEngine.Random.Range(-100f, 100f));
             MyCurve curve = coinObj.GetComponent<MyCurve>();
 
             coinObj.GetComponent<RectTransform>().DOLocalMove(endV, UnityEngine.Random.Range(0.2f, 0.4f)).SetEase(curve.curve1).OnComplete(() =>

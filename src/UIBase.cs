@@ -215,8 +215,8 @@ public class UIBase : MonoBehaviour
             }
         }
         // lastTab is one field per window, so tab groups using this overload on the same window
-        // share it. Its m_ActiveObj is read without a null check.
-        if (lastTab != null && lastTab != tab)
+        // share it. A tab without a highlight has none to fade out.
+        if (lastTab != null && lastTab != tab && lastTab.m_ActiveObj != null)
         {
             Color color = lastTab.m_ActiveObj.color;
             color.a = 0;

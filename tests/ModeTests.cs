@@ -70,6 +70,29 @@ public class ModeTests
         }
     }
 
+    [Theory]
+    [InlineData("TimeModeBtn")]
+    [InlineData("FreeModeBtn")]
+    [InlineData("TossModeBtn")]
+    public void GainedCoinsScatterAroundTheCoinFactoryWhereverItStands(string mode)
+    {
+        using (GameSession game = new GameSession())
+        {
+            Player.main.Coin = 100;
+            game.ToMenu().Do("click " + mode);
+            Transform factory = game.Find<Transform>("CoinFactory");
+            factory.position = new Vector3(3000, -3000, 0);
+            Player.main.Coin += 10;
+            game.Do("wait 0.15");
+            Assert.NotEmpty(factory);
+            foreach (Transform coin in factory)
+            {
+                Assert.InRange(coin.position.x - factory.position.x, -200, 200);
+                Assert.InRange(coin.position.y - factory.position.y, -100, 100);
+            }
+        }
+    }
+
     [Fact]
     public void GameOverKeepsAndSavesTheHighScoreAndBackStartsAgain()
     {

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class SaveLoadTests
@@ -46,6 +47,22 @@ public class SaveLoadTests
             loaded.BG = "BG6";
             Assert.Equal(1300, coin);
             Assert.Equal("BG6", bg);
+        }
+    }
+
+    [Fact]
+    public void ASaveThatFailsKeepsTheFileBeforeItAndLogsAnError()
+    {
+        using (new GameSession())
+        {
+            Player saved = new Player();
+            saved.Coin = 1234;
+            SaveLoad.WriteSaveFile("Test.sav", saved, typeof(Player));
+            SaveLoad.WriteSaveFile("Test.sav", new UserDelegate(), typeof(Player));
+
+            Assert.Equal(1234, ((Player)SaveLoad.ReadSaveFile("Test.sav", typeof(Player))).Coin);
+            Assert.Single(Engine.Errors);
+            Engine.Errors.Clear();
         }
     }
 

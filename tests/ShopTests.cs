@@ -125,6 +125,11 @@ public class ShopTests
             game.Do("click GoOn");
             Assert.Equal("SystemPanel", game.Top);
             Assert.Equal(1, Time.timeScale);
+
+            // With ads off no native ad shows, and the back key on the menu opens the quit dialog.
+            game.Restart();
+            game.ToMenu().Do("key Escape");
+            Assert.Equal("QuitPanel", game.Top);
         }
     }
 }

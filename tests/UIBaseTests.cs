@@ -77,6 +77,12 @@ public class UIBaseTests
             Assert.Equal("A", switched);
             Assert.Equal(new[] { true, false, false }, System.Array.ConvertAll(tabs, t => t.m_TabPanel.activeSelf));
             Assert.Equal(new[] { false, true, true }, System.Array.ConvertAll(tabs, t => t.m_NoActiveObj.activeSelf));
+
+            // A tab without a highlight can still be left for another.
+            tabs[0].m_ActiveObj = null;
+            Click(tabs[1].m_TabBtn);
+            Assert.Equal("B", switched);
+            Assert.Equal(new[] { false, true, false }, System.Array.ConvertAll(tabs, t => t.m_TabPanel.activeSelf));
         }
     }
 
