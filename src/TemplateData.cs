@@ -92,7 +92,7 @@ public class TemplateDict<K, T> : TemplateData
                 if (vals.Length == 2)
                 {
                     PropertyInfo pi = templateType.GetProperty("Key");
-                    pi.SetValue(templateData, (object)vals[0], null);
+                    pi.SetValue(templateData, vals[0], null);
                     PropertyInfo pi1 = templateType.GetProperty("Value");
                     pi1.SetValue(templateData, vals[1].Replace("[n]","\n"), null);
 
@@ -108,9 +108,9 @@ public class TemplateDict<K, T> : TemplateData
                 var templateData = Activator.CreateInstance<T>();
                 var templateType = templateData.GetType();
                 PropertyInfo pi = templateType.GetProperty("Key");
-                pi.SetValue(templateData, (object)lines[i], null);
+                pi.SetValue(templateData, lines[i], null);
                 PropertyInfo pi1 = templateType.GetProperty("Value");
-                pi1.SetValue(templateData, (object)lines[i], null);
+                pi1.SetValue(templateData, lines[i], null);
 
                 list.Add(templateData);
             }

@@ -116,7 +116,7 @@ public class TimeModePanel : PanelLogic
         }
         ResourceManager.LoadGameObject("BGs/" + Player.main.BG, args2 =>
         {
-            bg = (GameObject)args2;
+            bg = args2;
             // The background is loaded asynchronously. Zero position and size make it fill the
             // rect its anchors give inside this panel, and the first sibling index draws it behind
             // every other element.
@@ -438,7 +438,7 @@ public class TimeModePanel : PanelLogic
        DOTween.To(() => tempScore, x =>
         {
             tempScore = x;
-        }, (int)Player.main.Coin, 0.3f).SetEase(Ease.InCubic).OnUpdate((() =>
+        }, Player.main.Coin, 0.3f).SetEase(Ease.InCubic).OnUpdate((() =>
          {
              this.coinText.text = tempScore.ToString();
          })).OnComplete(() =>
@@ -564,7 +564,7 @@ public class TossModePanel : PanelLogic
         }
         ResourceManager.LoadGameObject("BGs/" + Player.main.BG, args2 =>
         {
-            bg = (GameObject)args2;
+            bg = args2;
             // The previous background is destroyed first. The new one is drawn first, so it sits
             // behind all other UI.
             bg.transform.AttachTo(transform);
@@ -785,7 +785,7 @@ public class TossModePanel : PanelLogic
        DOTween.To(() => tempScore, x =>
         {
             tempScore = x;
-        }, (int)Player.main.Coin, 0.3f).SetEase(Ease.InCubic).OnUpdate((() =>
+        }, Player.main.Coin, 0.3f).SetEase(Ease.InCubic).OnUpdate((() =>
         {
             this.coinText.text = tempScore.ToString();
         })).OnComplete(() =>

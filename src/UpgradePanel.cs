@@ -399,11 +399,11 @@ public class UpgradePanel : PanelLogic
         // For example, speed 300 fills half.
         speed.text = levels.speed.ToString();
         speedIncrease.text = levels.speedIncrease == 0 ? "0" : "+" + levels.speedIncrease;
-        SetSliderValue(speedSlider, (float) levels.speed / 600f);
+        SetSliderValue(speedSlider, levels.speed / 600f);
 
         resistance.text = levels.resistance.ToString();
         resistanceIncrease.text = levels.resistanceIncrease.ToString();
-        SetSliderValue(resistanceSlider, (float) levels.resistance / 1000f);
+        SetSliderValue(resistanceSlider, levels.resistance / 1000f);
 
         coinRate.text = levels.coinRate.ToString();
         coinRateIncrease.text = levels.coinRateIncrease == 0 ? "0" : "+" + levels.coinRateIncrease;
