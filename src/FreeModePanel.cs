@@ -68,7 +68,6 @@ public class FreeModePanel : PanelLogic
         speedText = gameObject.FindChild<Text>("SpeedText");
         scoreText = gameObject.FindChild<Text>("ScoreText");
         scoreSlider = gameObject.FindChild<Slider>("ScoreSlider");
-        spinnerControl = gameObject.FindChild<SpinnerControl>("SpinnerControl");
         InitDatas();
 
         OnSpinSpriteChange(null);

@@ -18,17 +18,16 @@ public class LoopScrollManager
 
 	public static void Start(LoopScrollRect component, int totalCount, LoopScrollCallBack callBack, DespawnCallBack despawnCall, SpawnCallBack spawnCall, MoveDirCallback moveCall = null)
 	{
-		LoopScrollRect m_component = component;
-		if (m_component == null) return;
+		if (component == null) return;
 
 		// Cells are cleared before the new count and callbacks are set, so old items are released
 		// before the new callbacks take over.
-		m_component.ClearCells();
-		m_component.totalCount = totalCount;
-		m_component.m_callBack = callBack;
-		m_component.m_despawnCallBack = despawnCall;
-		m_component.m_spawnCallBack = spawnCall;
-		m_component.m_moveCallback = moveCall;
+		component.ClearCells();
+		component.totalCount = totalCount;
+		component.m_callBack = callBack;
+		component.m_despawnCallBack = despawnCall;
+		component.m_spawnCallBack = spawnCall;
+		component.m_moveCallback = moveCall;
 
 		// With a GridSizeFitter present, the fitter starts the list; otherwise the list is
 		// switched on directly.
@@ -41,15 +40,13 @@ public class LoopScrollManager
 
 	public static void Clear(LoopScrollRect component)
 	{
-		LoopScrollRect m_component = component;
-		if (m_component != null)
-			m_component.ClearCells();
+		if (component != null)
+			component.ClearCells();
 	}
 
 	public static void RefreshData(LoopScrollRect component)
 	{
-		LoopScrollRect m_component = component;
-		if (m_component != null)
-			m_component.RefreshData();
+		if (component != null)
+			component.RefreshData();
 	}
 }

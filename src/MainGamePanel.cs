@@ -50,7 +50,7 @@ public class MainGamePanel : PanelLogic
     public void OnAdOver()
     {
         // Hiding the button stops a second ad from being started from this menu.
-        watchMovieRoot.gameObject.gameObject.SetActive(false);
+        watchMovieRoot.gameObject.SetActive(false);
         Player.main.Coin += Player.main.GetADCoin();
     }
 

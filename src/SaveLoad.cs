@@ -77,8 +77,6 @@ public class SaveLoad
         {
             ms.Close();
         }
-
-        return;
     }
 
     public static void DeleteFile(string filename)

@@ -31,8 +31,6 @@ public class SpinnerControlRotateSelf : MonoBehaviour,IPointerDownHandler
     {
         _rigidbody2D = GetComponent<Rigidbody2D>();
         _rigidbody2D.gravityScale = 0;
-
-        _rigidbody2D.gravityScale = 0;
         GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
         _rigidbody2D.velocity = Vector2.zero;
 

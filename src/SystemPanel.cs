@@ -115,7 +115,7 @@ public class SystemPanel : PanelLogic
 
     public void OnAdOver()
     {
-        watchMovieRoot.gameObject.gameObject.SetActive(false);
+        watchMovieRoot.gameObject.SetActive(false);
         Player.main.Coin += Player.main.GetADCoin();
     }
 

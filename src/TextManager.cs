@@ -10,8 +10,6 @@ public class TextManager
 {
     public static Dictionary<string, string> mLanguageStringDict = new Dictionary<string, string>();
 
-    static System.Action<object[]> ed;
-
     /// <summary>
     /// 添加读取语言表的方法
     /// </summary>

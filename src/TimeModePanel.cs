@@ -69,7 +69,6 @@ public class TimeModePanel : PanelLogic
         speedText = gameObject.FindChild<Text>("SpeedText");
         scoreText = gameObject.FindChild<Text>("ScoreText");
         scoreSlider = gameObject.FindChild<Slider>("ScoreSlider");
-        spinnerControl = gameObject.FindChild<SpinnerControl>("SpinnerControl");
 
         highScoreScoreText = gameObject.FindChild<Text>("HighScoreScoreText");
 
