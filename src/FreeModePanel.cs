@@ -281,7 +281,7 @@ public class FreeModePanel : PanelLogic
     public void TweenCoinText()
     {
         startTweencoin = true;
-        int tempScore = lastCoin;
-        DG.Tweening.DOTween.To(() => tempScore, x => tempScore = x, Player.main.Coin, 0.3f).SetEase(Ease.InCubic).OnUpdate(() => { coinText.text = tempScore.ToString(); }).OnComplete(() => { lastCoin = Player.main.Coin; startTweencoin = false; });
+        int shownCoin = lastCoin;
+        DOTween.To(() => shownCoin, x => shownCoin = x, Player.main.Coin, 0.3f).SetEase(Ease.InCubic).OnUpdate(() => { coinText.text = shownCoin.ToString(); }).OnComplete(() => { lastCoin = Player.main.Coin; startTweencoin = false; });
     }
 }

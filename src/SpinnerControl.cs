@@ -23,7 +23,7 @@ public class SpinnerControl : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     public GameObject target;
 
     private int endCount;
-    private float tempScore;
+    private float clickBucket;
 
     private float speed;
     public float maxSpeed = 60f;
@@ -45,7 +45,7 @@ public class SpinnerControl : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     public void OnGameBegin()
     {
         totleRotate = 0;
-        tempScore = 0;
+        clickBucket = 0;
 
         speed = 0f;
         endCount = 0;
@@ -210,23 +210,24 @@ public class SpinnerControl : MonoBehaviour, IPointerDownHandler, IPointerUpHand
             onScoreChange.ExecuteCalls(totleRotate);
         }
 
-        // One click per 120 degrees of accumulated rotation. tempScore holds the last bucket that
-        // clicked. sv runs from 1 at rest to 3 at speed 50 (25 gives 2) and stays at 3 above 50.
-        if (tempScore != (int)(totleRotate / 120f))
+        // One click per 120 degrees of accumulated rotation. clickBucket holds the last bucket
+        // that clicked. pitch runs from 1 at rest to 3 at speed 50 (25 gives 2) and stays at 3
+        // above 50.
+        if (clickBucket != (int)(totleRotate / 120f))
         {
-            float sv = 1f;
+            float pitch = 1f;
             if (Mathf.Abs(speed) > 50f)
             {
-                sv = 3;
+                pitch = 3;
             }
             else
             {
-                sv = 1 + (Mathf.Abs(speed) / 25f);
+                pitch = 1 + (Mathf.Abs(speed) / 25f);
             }
 
-            SoundManager.Instance.PlaySound("button_normal", sv);
+            SoundManager.Instance.PlaySound("button_normal", pitch);
 
-            tempScore = (int)(totleRotate / 120f);
+            clickBucket = (int)(totleRotate / 120f);
         }
     }
 

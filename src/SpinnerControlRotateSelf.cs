@@ -20,7 +20,7 @@ public class SpinnerControlRotateSelf : MonoBehaviour,IPointerDownHandler
     public float speed = 40f;
     private Rigidbody2D _rigidbody2D;
 
-    private float tempScore;
+    private float clickBucket;
 
 
     /// <summary>
@@ -60,21 +60,21 @@ public class SpinnerControlRotateSelf : MonoBehaviour,IPointerDownHandler
             onScoreChange.ExecuteCalls(totleRotate);
         }
 
-        if (tempScore != (int)(totleRotate / 120L))
+        if (clickBucket != (int)(totleRotate / 120L))
         {
-            float sv = 1f;
+            float pitch = 1f;
             if (Mathf.Abs(speed) > 50f)
             {
-                sv = 3;
+                pitch = 3;
             }
             else
             {
-                sv = 1 + (Mathf.Abs(speed) / 25f);
+                pitch = 1 + (Mathf.Abs(speed) / 25f);
             }
 
-            SoundManager.Instance.PlaySound("button_normal", sv);
+            SoundManager.Instance.PlaySound("button_normal", pitch);
 
-            tempScore = (int)(totleRotate / 120L);
+            clickBucket = (int)(totleRotate / 120L);
         }
     }
 

@@ -142,22 +142,22 @@ public class TemplateDict<K, T> : TemplateData
     protected bool InitInternal()
     {
         InstanceDic.dataMap.Clear();
-        int rowt = 0;
+        int rowNumber = 0;
 
         foreach (var row in InstanceDic.data)
         {
-            ++rowt;
-            K miId = ((ITemplate<K>)row).GetKey();
+            ++rowNumber;
+            K key = ((ITemplate<K>)row).GetKey();
 
             //key duplicated
-            if (InstanceDic.dataMap.ContainsKey(miId))
+            if (InstanceDic.dataMap.ContainsKey(key))
             {
                 LogSystem.LogWarning(string.Format("Dumplicated key {0} at {1} template, row {2}，<color=#FF00000>请相关策划注意！！！</color>",
-                    miId, typeof(T).Name, rowt));
+                    key, typeof(T).Name, rowNumber));
                 continue;
             }
 
-            InstanceDic.dataMap.Add(miId, row);
+            InstanceDic.dataMap.Add(key, row);
             OnRowFinished(row);
         }
         OnFinished();
@@ -184,15 +184,15 @@ public class TemplateDict<K, T> : TemplateData
     /// </summary>
     public T GetTemplate(K entry)
     {
-        var entryId = default(T);
-        if (!InstanceDic.dataMap.TryGetValue(entry, out entryId))
+        var template = default(T);
+        if (!InstanceDic.dataMap.TryGetValue(entry, out template))
         {
             if (!string.IsNullOrEmpty(entry.ToString()))
             {
                 LogSystem.LogWarning(string.Format("Can't find data with {0} at {1} template，<color=#FF00000>请相关策划注意！！！</color>", entry, typeof(T)));
             }
         }
-        return entryId;
+        return template;
     }
 
     /// <summary>

@@ -433,13 +433,13 @@ public class TimeModePanel : PanelLogic
         // Only one count-up runs at a time. Coins landing while it runs are not lost, because the
         // tween ends on the live Player.main.Coin and sets lastCoin to it.
         startTweencoin = true;
-        var tempScore= lastCoin;
-       DOTween.To(() => tempScore, x =>
+        var shownCoin = lastCoin;
+       DOTween.To(() => shownCoin, x =>
         {
-            tempScore = x;
+            shownCoin = x;
         }, Player.main.Coin, 0.3f).SetEase(Ease.InCubic).OnUpdate((() =>
          {
-             this.coinText.text = tempScore.ToString();
+             this.coinText.text = shownCoin.ToString();
          })).OnComplete(() =>
          {
              lastCoin = Player.main.Coin;
@@ -780,13 +780,13 @@ public class TossModePanel : PanelLogic
         // This flag stops every landing coin from starting its own count tween. The single tween
         // still ends on the current Player.main.Coin.
         startTweencoin = true;
-        var tempScore = lastCoin;
-       DOTween.To(() => tempScore, x =>
+        var shownCoin = lastCoin;
+       DOTween.To(() => shownCoin, x =>
         {
-            tempScore = x;
+            shownCoin = x;
         }, Player.main.Coin, 0.3f).SetEase(Ease.InCubic).OnUpdate((() =>
         {
-            this.coinText.text = tempScore.ToString();
+            this.coinText.text = shownCoin.ToString();
         })).OnComplete(() =>
         {
             lastCoin = Player.main.Coin;

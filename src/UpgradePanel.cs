@@ -416,10 +416,10 @@ public class UpgradePanel : PanelLogic
     /// </summary>
     void SetSliderValue(Slider slider, float value)
     {
-        float tempScore = slider.value;
+        float shownValue = slider.value;
 
-        DOTween.To(() => { return tempScore; }, (x) => { tempScore = x; }, value, 0.3f)
-            .SetEase(Ease.InCubic).OnUpdate(() => { slider.value = tempScore; });
+        DOTween.To(() => { return shownValue; }, (x) => { shownValue = x; }, value, 0.3f)
+            .SetEase(Ease.InCubic).OnUpdate(() => { slider.value = shownValue; });
     }
 
     void SetEquipState(int index)
