@@ -11,9 +11,9 @@ using System;
 
 public class FreeModePanel : PanelLogic
 {
-    private UnityEngine.UI.Text coinText;
-    private UnityEngine.UI.Text speedText;
-    private UnityEngine.UI.Text scoreText;
+    private Text coinText;
+    private Text speedText;
+    private Text scoreText;
     private Slider scoreSlider;
     private SpinnerControl spinnerControl;
     private int endCount;

@@ -79,7 +79,7 @@ public class UIBase : MonoBehaviour
     /// Unlike the component overload, this never adds a cooldown and keeps existing listeners by
     /// default. A missing Button is only logged, and the null then makes the inner call return.
     /// </summary>
-    public void BindButton(string name, UnityEngine.Events.UnityAction action, ButtonAniType aniType = ButtonAniType.shake, bool isPath = false, bool isClear = false, int soundIndex = 118)
+    public void BindButton(string name, UnityAction action, ButtonAniType aniType = ButtonAniType.shake, bool isPath = false, bool isClear = false, int soundIndex = 118)
     {
         GameObject child = gameObject.FindRecursively(name, isPath);
         if (child == null)
@@ -119,16 +119,16 @@ public class UIBase : MonoBehaviour
     /// Returns one action per tab, in the order of tabs, so code can select a tab without a click.
     /// Existing listeners are kept, and m_ProtectTime sets the cooldown.
     /// </summary>
-    public List<System.Action> BindTab(ToggleTab[] tabs, Image activeImg,Text activeText)
+    public List<Action> BindTab(ToggleTab[] tabs, Image activeImg,Text activeText)
     {
-        List<System.Action> action = new List<Action>();
+        List<Action> action = new List<Action>();
 
         for(int i = 0; i < tabs.Length; i++)
         {
             // A per-iteration local, so each closure captures its own tab rather than the loop
             // index.
             ToggleTab tab = tabs[i];
-            System.Action action2 = () => 
+            Action action2 = () => 
             {
                 TabAction(tabs, tab, activeImg, activeText);
             };
@@ -141,13 +141,13 @@ public class UIBase : MonoBehaviour
         return action;
     }
 
-    public List<System.Action> BindTab(ToggleTab[] tabs)
+    public List<Action> BindTab(ToggleTab[] tabs)
     {
-        List<System.Action> action = new List<Action>();
+        List<Action> action = new List<Action>();
         for (int i = 0; i < tabs.Length; i++)
         {
             ToggleTab tab = tabs[i];
-            System.Action action2 = () =>
+            Action action2 = () =>
             {
                 TabAction(tabs, tab);
             };
