@@ -71,10 +71,10 @@ public class TemplateDict<K, T> : TemplateData
         data = list.ToArray();
     }
     /// <summary>
-    /// If the text contains "=", each "\r\n" or "\n" line splits at its first "=": "a=b=c" gives Key "a" and
-    /// Value "b=c". "[n]" in a value becomes a newline. A line with an empty side, such as "a=" or
-    /// "=b", is dropped. Otherwise each "\r\n" line becomes a row whose Key and Value are both the
-    /// whole line.
+    /// If the text contains "=", each "\r\n" or "\n" line splits at its first "=": "a=b=c" gives
+    /// Key "a" and Value "b=c". "[n]" in a value becomes a newline. A line with an empty side, such
+    /// as "a=" or "=b", is dropped. Otherwise each "\r\n" line becomes a row whose Key and Value
+    /// are both the whole line.
     /// </summary>
     public override void BuildIni(string text)
     {
